@@ -1,0 +1,7 @@
+ 
+/// <summary>
+/// Match reward rows, looked up by Id.
+/// </summary>
+class MatchRewardConfigMgr : CCfg1KeyMgrTemplate<MatchRewardConfigMgr, uint, MatchRewardConfig>
+{
+};
