@@ -234,7 +234,7 @@ public class BigNumDataMgr
     /// <param name="expNum">经验曲线</param>
     /// <param name="defaultLevel">默认级别</param>
     /// <returns></returns>
-    public static BigNum MathAction_Damage(string key, int compareLevel, BigNum expNum, int defaultLevel)
+    public static BigNum MathAction_Damage(string key, int compareLevel, BigNum expNum, int defaultLevel = 1)
     {
         int deltaLevel = GetLevelDelta(key, compareLevel, defaultLevel);
         if (TmpDataMgr.ContainsKey(key))

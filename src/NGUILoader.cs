@@ -15,7 +15,7 @@ public enum PrefabLoadType
 /// </summary>
 public class NGUILoader :BSingleton<NGUILoader>
 {
-	public PrefabLoadType AssetType;
+	public PrefabLoadType AssetType = PrefabLoadType.RESOURCES;
 	private string strFolderPath = "NGUI/";
 	/// <summary>
 	/// Only RESOURCES and ASSETBUNDE are handled; for NONE or WEBLOAD the callback is never

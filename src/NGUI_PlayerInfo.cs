@@ -1076,7 +1076,7 @@ public class NGUI_PlayerInfo : NGUI_Base
         else if (index == playerSkillItems.Count - 1)
         {
             //声望
-            if (Utils.IsEnoughLevel(uint.Parse(Const.GetConst(Const.PrestigeLevel) as string)))
+            if (Utils.IsEnoughLevel(uint.Parse((string)Const.GetConst(Const.PrestigeLevel))))
                 BSingleton<NGUIManager>.Instance.Add<NGUI_PlayerResetting>("NGUI_PlayerResetting");
         }
         else
@@ -1220,13 +1220,13 @@ public class NGUI_PlayerInfo : NGUI_Base
 
                     // The button reads unlock once the prestige level is reached, otherwise an
                     // "unlocks at level N" text with the level filled in.
-                    item.transform.FindChild("Button/UnlockTxt").GetComponent<UILabel>().text = Utils.IsEnoughLevel(uint.Parse(Const.GetConst(Const.PrestigeLevel) as string)) ?
+                    item.transform.FindChild("Button/UnlockTxt").GetComponent<UILabel>().text = Utils.IsEnoughLevel(uint.Parse((string)Const.GetConst(Const.PrestigeLevel))) ?
                         BSingleton<LanguageConfigMgr>.Instance.GetConfig(LanguageConst.UNLOCK).ChineseSimp :
                         LanguageConst.ChangeString(BSingleton<LanguageConfigMgr>.Instance.GetConfig(LanguageConst.UNLOCK_AT_LEVEL).ChineseSimp, Const.GetConst(Const.PrestigeLevel).ToString(), string.Empty);
 
                     item.transform.FindChild("Button/AddTxt").GetComponent<UILabel>().text = string.Empty;
                 }
-                Utils.ButtonEnable(item.transform.FindChild("Button").GetComponent<UIButton>(), Utils.IsEnoughLevel(uint.Parse(Const.GetConst(Const.PrestigeLevel) as string)));
+                Utils.ButtonEnable(item.transform.FindChild("Button").GetComponent<UIButton>(), Utils.IsEnoughLevel(uint.Parse((string)Const.GetConst(Const.PrestigeLevel))));
             }
             else
             {

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Shows one of four purchase popups by moving it into place and hides the rest by moving them far
 /// off screen.
 /// </summary>
-public class EasyPay : MonoBehaviour {
+public class PayShowCtr : MonoBehaviour {
 
      public Vector3 show;
      public GameObject[] easyPay = new GameObject[4];
@@ -36,7 +36,7 @@ public class EasyPay : MonoBehaviour {
 
     }
 
-    public void Rpay() {
+    public void showPay() {
         // The integer Range excludes 4, so any of the four popups can be chosen.
         int type = Random.Range(0, 4);
         ShowEasyPay(type);
