@@ -2,7 +2,7 @@
 // code finds by name or tag, with their inspector values, adds Main, runs frames and takes typed
 // commands (one a line, from a script file or standard input):
 //   click PATH | press PATH | release PATH | type PATH TEXT | wait SECONDS | screen [PATH]
-//   key KEYCODE | send OBJECT METHOD [ARG] | pause | resume | quit
+//   key KEYCODE | send OBJECT METHOD [ARG] | pause | resume | quit | repeat N COMMAND
 // PATH is a path of object names from a scene root (UIRoot/NGUI_Main(Clone)/functionBtns/RankBtn),
 // or from UIRoot when it does not start with a root's name.
 // Settings: GAME_SERVER_URL (the game server, default http://127.0.0.1:8787/), GAME_DATA_PATH
@@ -177,6 +177,10 @@ public static class Host
                 string[] s = rest.Split(' ', 3);
                 GameObject.Find(s[0]).SendMessage(s[1], s.Length > 2 ? s[2] : null);
                 Frame();
+                break;
+            case "repeat":
+                string[] r = rest.Split(' ', 2);
+                for (int n = int.Parse(r[0]); n > 0; n--) Command(r[1]);
                 break;
             case "pause":
                 Engine.Pause(true);
