@@ -464,9 +464,9 @@ public class PlayerData : BSingleton<PlayerData> {
 	/// 转生时玩家数据重置
 	/// </summary>
 	public void PlayerResetting() {
-        coinDestroy();
-        coinDestroy();
 		BSingleton<PlayerData>.Instance.RedHeartAdd(RedHeartExchange());
+        coinDestroy();
+        coinDestroy();
 		BSingleton<PlayerStage>.Instance.CurGate = 1;
 		BSingleton<PlayerAchievement>.Instance.StatisticsDataAdd(AchievementType.PrestigeCount, 1);
 		//重置商品的购买状态和购买价格

@@ -18,6 +18,9 @@ public class UIToggle : MonoBehaviour
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
+    /// <summary>The inspector's starting state: a toggle that starts active turns on at Start.</summary>
+    public bool startsActive;
+
     private bool mIsActive;
 
     public bool value
@@ -44,6 +47,12 @@ public class UIToggle : MonoBehaviour
             onChange = new List<EventDelegate>();
         if (!list.Contains(this))
             list.Add(this);
+    }
+
+    void Start()
+    {
+        if (startsActive)
+            Set(true);
     }
 
     void OnDestroy()
