@@ -125,10 +125,14 @@ public static class Host
             cost.icons[i] = Make("icon" + i, costObj.transform);
             cost.copyIcons[i] = Make("copyIcon" + i, costObj.transform);
         }
-        Button(cost.cost[0], "Buy", cost.payOne);
-        Button(cost.cost[1], "Buy", cost.payTwo);
-        Button(cost.cost[2], "Buy", cost.payThree);
-        Button(costObj, "DoNotBuy", cost.DoNotBuy);
+        Action[] pays = { cost.payOne, cost.payTwo, cost.payThree };
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject panel = cost.cost[i];
+            Button(cost.icons[i], "Button", cost.ShowCost);
+            Button(panel, "Buy", pays[i]);
+            Button(panel, "DoNotBuy", () => { cost.DoNotBuy(); cost.ClosTap(panel); });
+        }
         guidObj.SetActive(true);
         costObj.SetActive(true);
     }

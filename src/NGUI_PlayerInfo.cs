@@ -236,8 +236,7 @@ public class NGUI_PlayerInfo : NGUI_Base
 
     void BuyDiamond(int id)
     {
-
-
+        GameObject.Find("firstCost").GetComponent<showFirstCost>().Buy("Item" + id);
     }
 
     public void UpdateDiamondItems()

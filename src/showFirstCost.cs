@@ -421,7 +421,7 @@ public class showFirstCost : MonoBehaviour {
 				buyDiam =false;
 				TDGAVirtualCurrency.OnChargeSuccess(order);
 			}
-			ShowIcon(icons[witch],iconPos);
+			if(witch < icons.Length) ShowIcon(icons[witch],iconPos);
 		}else{
 			buyHero = false;
 		}
