@@ -17,12 +17,6 @@ public class CCfg1GroupMgrTemplate<TMgr, TKey, TItem> : BSingleton<TMgr>
     public void Init(TextAsset textAsset)
     {
         groupDic = new Dictionary<TKey, List<TItem>>();
-        if (textAsset == null)
-        {
-            Log.Error(typeof(TItem).Name + ": table not found");
-            return;
-        }
-
         TabFile tf = new TabFile(textAsset.name, textAsset.text);
         while (tf.Next())
         {

@@ -23,12 +23,6 @@ public class CCfg1KeyMgrTemplate<TMgr, TKey, TItem> : BSingleton<TMgr>
     public void Init(TextAsset textAsset)
     {
         itemTable = CreateTable();
-        if (textAsset == null)
-        {
-            Log.Error(typeof(TItem).Name + ": table not found");
-            return;
-        }
-
         TabFile tf = new TabFile(textAsset.name, textAsset.text);
         while (tf.Next())
         {
@@ -36,8 +30,6 @@ public class CCfg1KeyMgrTemplate<TMgr, TKey, TItem> : BSingleton<TMgr>
             if (!item.ReadItem(tf))
                 continue;
             TKey key = item.GetKey1();
-            if (itemTable.ContainsKey(key))
-                Log.Error(typeof(TItem).Name + ": duplicate key " + key);
             itemTable[key] = item;
         }
     }
