@@ -71,6 +71,7 @@ public static class Host
             Button(pay.easyPay[i], "Buy", () => GameObject.Find("firstCost").GetComponent<showFirstCost>().Buy(pack));
             Button(pay.easyPay[i], "Close", pay.CloseEasyPay);
         }
+        BuildSceneUi();
         main.AddComponent<Main>().UrlPhpPath = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8787/";
         main.SetActive(true);
         Frame();
@@ -85,13 +86,13 @@ public static class Host
     }
 
     /// <summary>
-    /// playerGuid and firstCost live beside the NGUI_Main panel: they are placed once it is
-    /// instantiated, before its Start, so playerGuid.Start (after NGUI_Main.Start) finds
-    /// Cur_progress and runs before showFirstCost.Start.
+    /// playerGuid and firstCost live beside the NGUI_Main panel: built inactive before Main, they
+    /// are switched on once it is instantiated, so their Starts run before NGUI_Main.Start (the
+    /// guide steps a loaded monster count back before InitGateMonster counts it up) and find
+    /// Cur_progress; playerGuid.Start runs before showFirstCost.Start.
     /// </summary>
     static void BuildSceneUi()
     {
-        sceneUiBuilt = true;
         GameObject guidObj = Make("playerGuid", uiRoot.transform);
         guidObj.SetActive(false);
         GameObject costObj = Make("firstCost", uiRoot.transform);
@@ -129,14 +130,17 @@ public static class Host
         Button(cost.cost[1], "Buy", cost.payTwo);
         Button(cost.cost[2], "Buy", cost.payThree);
         Button(costObj, "DoNotBuy", cost.DoNotBuy);
-        guidObj.SetActive(true);
-        costObj.SetActive(true);
     }
 
     static void Frame()
     {
         Engine.Frame();
-        if (!sceneUiBuilt && GameObject.Find("NGUI_Main(Clone)") != null) BuildSceneUi();
+        if (!sceneUiBuilt && GameObject.Find("NGUI_Main(Clone)") != null)
+        {
+            sceneUiBuilt = true;
+            uiRoot.transform.FindChild("playerGuid").gameObject.SetActive(true);
+            uiRoot.transform.FindChild("firstCost").gameObject.SetActive(true);
+        }
     }
 
     static void Command(string line)
