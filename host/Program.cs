@@ -229,7 +229,8 @@ public static class Host
 
     /// <summary>
     /// Prints the active objects below t, one path a line, with label texts, slider and toggle
-    /// values and disabled buttons. Objects moved off screen (|x| of 1000 or more) are left out.
+    /// values, disabled buttons and whether an audio source plays. Objects moved off screen (|x|
+    /// of 1000 or more) are left out.
     /// </summary>
     static void Print(Transform t, string path)
     {
@@ -242,6 +243,8 @@ public static class Host
         if (toggle != null) sb.Append(toggle.value ? " [on]" : " [off]");
         UIButton button = Has<UIButton>(t);
         if (button != null && !button.isEnabled) sb.Append(" [disabled]");
+        AudioSource audio = Has<AudioSource>(t);
+        if (audio != null) sb.Append(audio.isPlaying ? " [playing]" : " [silent]");
         Console.WriteLine(sb.ToString());
         for (int i = 0; i < t.childCount; i++)
         {
