@@ -16,7 +16,7 @@ using UnityEngine;
 public static class Host
 {
     static GameObject uiRoot;
-    static bool sceneUiBuilt;
+    static GameObject[] sceneUi;
 
     public static int Main(string[] args)
     {
@@ -58,6 +58,7 @@ public static class Host
         back.AddComponent<BoxCollider>();
         back.AddComponent<BackGroundClick>();
 
+        BuildSceneUi();
         GameObject main = Make("Main", null);
         main.SetActive(false);
         main.AddComponent<GuidLog>().XXXXX = false;
@@ -85,13 +86,13 @@ public static class Host
     }
 
     /// <summary>
-    /// playerGuid and firstCost live beside the NGUI_Main panel: they are placed once it is
-    /// instantiated, before its Start, so playerGuid.Start (after NGUI_Main.Start) finds
-    /// Cur_progress and runs before showFirstCost.Start.
+    /// playerGuid and firstCost live beside the NGUI_Main panel: built before Main and shown once
+    /// the panel is instantiated, so playerGuid.Start finds Cur_progress and runs before
+    /// NGUI_Main.Start (it steps a loaded monster count back before the first spawn counts it
+    /// again) and before showFirstCost.Start.
     /// </summary>
     static void BuildSceneUi()
     {
-        sceneUiBuilt = true;
         GameObject guidObj = Make("playerGuid", uiRoot.transform);
         guidObj.SetActive(false);
         GameObject costObj = Make("firstCost", uiRoot.transform);
@@ -129,14 +130,17 @@ public static class Host
         Button(cost.cost[1], "Buy", cost.payTwo);
         Button(cost.cost[2], "Buy", cost.payThree);
         Button(costObj, "DoNotBuy", cost.DoNotBuy);
-        guidObj.SetActive(true);
-        costObj.SetActive(true);
+        sceneUi = new GameObject[] { guidObj, costObj };
     }
 
     static void Frame()
     {
         Engine.Frame();
-        if (!sceneUiBuilt && GameObject.Find("NGUI_Main(Clone)") != null) BuildSceneUi();
+        if (sceneUi != null && GameObject.Find("NGUI_Main(Clone)") != null)
+        {
+            foreach (GameObject go in sceneUi) go.SetActive(true);
+            sceneUi = null;
+        }
     }
 
     static void Command(string line)
@@ -225,7 +229,8 @@ public static class Host
 
     /// <summary>
     /// Prints the active objects below t, one path a line, with label texts, slider and toggle
-    /// values and disabled buttons. Objects moved off screen (|x| of 1000 or more) are left out.
+    /// values, disabled buttons and hidden sprites. Objects moved off screen (|x| of 1000 or
+    /// more) are left out.
     /// </summary>
     static void Print(Transform t, string path)
     {
@@ -238,6 +243,8 @@ public static class Host
         if (toggle != null) sb.Append(toggle.value ? " [on]" : " [off]");
         UIButton button = Has<UIButton>(t);
         if (button != null && !button.isEnabled) sb.Append(" [disabled]");
+        SpriteRenderer sprite = Has<SpriteRenderer>(t);
+        if (sprite != null && !sprite.enabled) sb.Append(" [hidden]");
         Console.WriteLine(sb.ToString());
         for (int i = 0; i < t.childCount; i++)
         {
