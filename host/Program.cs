@@ -58,6 +58,7 @@ public static class Host
         back.AddComponent<BoxCollider>();
         back.AddComponent<BackGroundClick>();
 
+        BuildSceneUi();
         GameObject main = Make("Main", null);
         main.SetActive(false);
         main.AddComponent<GuidLog>().XXXXX = false;
@@ -233,8 +234,8 @@ public static class Host
 
     /// <summary>
     /// Prints the active objects below t, one path a line, with label texts, slider and toggle
-    /// values, disabled buttons and whether an audio source plays. Objects moved off screen (|x|
-    /// of 1000 or more) are left out.
+    /// values, disabled buttons, hidden sprites and whether an audio source plays. Objects moved
+    /// off screen (|x| of 1000 or more) are left out.
     /// </summary>
     static void Print(Transform t, string path)
     {
@@ -249,6 +250,8 @@ public static class Host
         if (button != null && !button.isEnabled) sb.Append(" [disabled]");
         AudioSource audio = Has<AudioSource>(t);
         if (audio != null) sb.Append(audio.isPlaying ? " [playing]" : " [silent]");
+        SpriteRenderer sprite = Has<SpriteRenderer>(t);
+        if (sprite != null && !sprite.enabled) sb.Append(" [hidden]");
         Console.WriteLine(sb.ToString());
         for (int i = 0; i < t.childCount; i++)
         {
