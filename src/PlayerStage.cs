@@ -506,7 +506,7 @@ public class PlayerStage : BSingleton<PlayerStage>
                 MonsterId = config.f_Monster3;
                 break;
             case (int)MonsterRandom.ZhongxiaoGuai_4:
-                MonsterId = config.f_Monster4;
+                MonsterId = config.f_Monster4 != "0" ? config.f_Monster4 : config.f_Monster1;
                 // "0" means the stage has no fourth monster, so the first one is used instead.
                 if (MonsterId == "0")
                 {
