@@ -58,6 +58,7 @@ public static class Host
         back.AddComponent<BoxCollider>();
         back.AddComponent<BackGroundClick>();
 
+        BuildSceneUi();
         GameObject main = Make("Main", null);
         main.SetActive(false);
         main.AddComponent<GuidLog>().XXXXX = false;
@@ -71,6 +72,7 @@ public static class Host
             Button(pay.easyPay[i], "Buy", () => GameObject.Find("firstCost").GetComponent<showFirstCost>().Buy(pack));
             Button(pay.easyPay[i], "Close", pay.CloseEasyPay);
         }
+        BuildSceneUi();
         main.AddComponent<Main>().UrlPhpPath = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8787/";
         main.SetActive(true);
         Frame();
@@ -85,13 +87,13 @@ public static class Host
     }
 
     /// <summary>
-    /// playerGuid and firstCost live beside the NGUI_Main panel: they are placed once it is
-    /// instantiated, before its Start, so playerGuid.Start (after NGUI_Main.Start) finds
-    /// Cur_progress and runs before showFirstCost.Start.
+    /// playerGuid and firstCost live beside the NGUI_Main panel: built inactive before Main, they
+    /// are switched on once it is instantiated, so their Starts run before NGUI_Main.Start (the
+    /// guide steps a loaded monster count back before InitGateMonster counts it up) and find
+    /// Cur_progress; playerGuid.Start runs before showFirstCost.Start.
     /// </summary>
     static void BuildSceneUi()
     {
-        sceneUiBuilt = true;
         GameObject guidObj = Make("playerGuid", uiRoot.transform);
         guidObj.SetActive(false);
         GameObject costObj = Make("firstCost", uiRoot.transform);
@@ -125,18 +127,25 @@ public static class Host
             cost.icons[i] = Make("icon" + i, costObj.transform);
             cost.copyIcons[i] = Make("copyIcon" + i, costObj.transform);
         }
-        Button(cost.cost[0], "Buy", cost.payOne);
-        Button(cost.cost[1], "Buy", cost.payTwo);
-        Button(cost.cost[2], "Buy", cost.payThree);
-        Button(costObj, "DoNotBuy", cost.DoNotBuy);
-        guidObj.SetActive(true);
-        costObj.SetActive(true);
+        Action[] pays = { cost.payOne, cost.payTwo, cost.payThree };
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject panel = cost.cost[i];
+            Button(cost.icons[i], "Button", cost.ShowCost);
+            Button(panel, "Buy", pays[i]);
+            Button(panel, "DoNotBuy", () => { cost.DoNotBuy(); cost.ClosTap(panel); });
+        }
     }
 
     static void Frame()
     {
         Engine.Frame();
-        if (!sceneUiBuilt && GameObject.Find("NGUI_Main(Clone)") != null) BuildSceneUi();
+        if (!sceneUiBuilt && GameObject.Find("NGUI_Main(Clone)") != null)
+        {
+            sceneUiBuilt = true;
+            uiRoot.transform.FindChild("playerGuid").gameObject.SetActive(true);
+            uiRoot.transform.FindChild("firstCost").gameObject.SetActive(true);
+        }
     }
 
     static void Command(string line)
@@ -225,7 +234,8 @@ public static class Host
 
     /// <summary>
     /// Prints the active objects below t, one path a line, with label texts, slider and toggle
-    /// values and disabled buttons. Objects moved off screen (|x| of 1000 or more) are left out.
+    /// values, disabled buttons, hidden sprites and whether an audio source plays. Objects moved
+    /// off screen (|x| of 1000 or more) are left out.
     /// </summary>
     static void Print(Transform t, string path)
     {
@@ -238,6 +248,10 @@ public static class Host
         if (toggle != null) sb.Append(toggle.value ? " [on]" : " [off]");
         UIButton button = Has<UIButton>(t);
         if (button != null && !button.isEnabled) sb.Append(" [disabled]");
+        AudioSource audio = Has<AudioSource>(t);
+        if (audio != null) sb.Append(audio.isPlaying ? " [playing]" : " [silent]");
+        SpriteRenderer sprite = Has<SpriteRenderer>(t);
+        if (sprite != null && !sprite.enabled) sb.Append(" [hidden]");
         Console.WriteLine(sb.ToString());
         for (int i = 0; i < t.childCount; i++)
         {
