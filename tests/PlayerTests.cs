@@ -27,17 +27,17 @@ public class PlayerTests
     }
 
     /// <summary>
-    /// Tapping through the gates, levelling the player with what the gold allows, until past
-    /// level 60 (PrestigeLevel, the last skill's UnlockLevel), then tapping for gold only. With
-    /// hireHero the first hero is hired on the hero tab once the guide shows it (gate 3).
+    /// Tapping through the gates and levelling the player with what the gold allows for
+    /// levelBlocks rounds, then tapping for gold only. With hireHero the first hero is hired on
+    /// the hero tab once the guide shows it (gate 3).
     /// </summary>
-    static string Level60(bool hireHero)
+    static string Play(int levelBlocks, int goldBlocks, bool hireHero)
     {
         StringBuilder s = new StringBuilder("wait 2\n");
-        for (int b = 0; b < 190; b++)
+        for (int b = 0; b < levelBlocks + goldBlocks; b++)
         {
             s.Append("repeat 50 click BackGroundClick\n");
-            if (b < 150 && (b < 25 || b >= 28)) s.Append("repeat 5 click " + Row + "0/Button\n");
+            if (b < levelBlocks && (b < 25 || b >= 28)) s.Append("repeat 5 click " + Row + "0/Button\n");
             s.Append("click " + Main + "stageInfo/FightBoss\n");
             if (hireHero && b == 27)
                 s.Append("click " + Tab + "HeroBtn\nclick " + Hero + "Button\nclick " + Tab + "PlayerBtn\n");
@@ -187,24 +187,24 @@ public class PlayerTests
     [Fact]
     public void EverySkillTypeTakesEffectAndEndsWithItsDuration()
     {
+        const string Stats = "UIRoot/NGUI_DataStatistical(Clone)/CurStatisticalInfo/";
         string stats = "click " + Main + "functionBtns/SettingBtn\nclick NGUI_GameSetting(Clone)/FunctionBtns/StatisticalBtn\n"
-            + "screen UIRoot/NGUI_DataStatistical(Clone)/CurStatisticalInfo\n"
-            + "click NGUI_DataStatistical(Clone)/CloseBtn\nclick NGUI_GameSetting(Clone)/CloseBtn\n";
-        StringBuilder s = new StringBuilder(Level60(false));
-        for (int i = 1; i <= 6; i++) s.Append("click " + Row + i + "/Button\n");
-        s.Append("wait 5\nclick BackGroundClick\nscreen UIRoot/NGUI_Main(Clone)\n");             // 0
-        s.Append("click " + Skill + "5\nclick BackGroundClick\nscreen UIRoot/NGUI_Main(Clone)\n"); // 1: Midas
-        for (int i = 1; i <= 4; i++) s.Append("click " + Skill + i + "\n");
-        s.Append("screen UIRoot/NGUI_Main(Clone)\n" + stats);                                  // 2, 3
-        s.Append("wait 1\nscreen UIRoot/NGUI_Main(Clone)\nwait 1\nscreen UIRoot/NGUI_Main(Clone)\n"); // 4, 5
-        s.Append("wait 30\nscreen UIRoot/NGUI_Main(Clone)\nscreen UIRoot/NGUI_Effect(Clone)\n");  // 6, 7
-        s.Append("wait 1\nscreen UIRoot/NGUI_Main(Clone)\n" + stats);                          // 8, 9
-        HostRun run = HostRun.Start(s.ToString());
-        Assert.DoesNotContain("Exception", run.Err);
+            + "screen " + Stats.TrimEnd('/') + "\nclick NGUI_DataStatistical(Clone)/CloseBtn\nclick NGUI_GameSetting(Clone)/CloseBtn\n";
         string hp = U(Main + "stageInfo/BossInfo/BossBlod"), tap = U(Main + "playerInfo/TapDps_Value");
         string coin = U(Main + "Coins/Coin(Clone)");
+        StringBuilder s = new StringBuilder(Play(150, 30, false));
+        for (int i = 1; i <= 6; i++) s.Append("click " + Row + i + "/Button\n");
+        s.Append("wait 5\nclick BackGroundClick\nscreen UIRoot/" + Main.TrimEnd('/') + "\n");         // 0
+        s.Append("click " + Skill + "5\nclick BackGroundClick\nscreen UIRoot/" + Main.TrimEnd('/') + "\n"); // 1: Midas
+        for (int i = 1; i <= 4; i++) s.Append("click " + Skill + i + "\n");
+        s.Append("screen " + U(Main + "playerInfo") + "\n" + stats);                          // 2, 3
+        for (int i = 0; i < 5; i++) s.Append("wait 0.4\nscreen " + hp + "\n");                // 4..8
+        s.Append("wait 30\nscreen " + U(Main + "playerInfo") + "\nscreen UIRoot/NGUI_Effect(Clone)\n"); // 9, 10
+        s.Append("screen " + hp + "\nwait 1\nscreen " + hp + "\n" + stats);                    // 11, 12, 13
+        HostRun run = HostRun.Start(s.ToString());
+        Assert.DoesNotContain("Exception", run.Err);
         for (int i = 0; i < 6; i++) Assert.True(run.Shows(U(Skill + i), 0));
-        // Midas: a tap that does not kill drops gold only while the skill runs.
+        // Hand of Midas: a tap that does not kill drops gold only while the skill runs.
         Assert.Equal(0, Count(run, coin, 0));
         Assert.NotEqual("0", run.Label(hp, 1));
         Assert.True(Count(run, coin, 1) > 0);
@@ -217,49 +217,55 @@ public class PlayerTests
             Assert.StartsWith("00:", run.Label(U(Skill + i + "/timer"), 2));
         }
         // Critical Strike +0.15 on 0.02, and the rage's bonus, while they run.
-        Assert.Equal("0.17", run.Label("UIRoot/NGUI_DataStatistical(Clone)/CurStatisticalInfo/CriticalChanceTxt", 3));
-        Assert.Equal("0.5", run.Label("UIRoot/NGUI_DataStatistical(Clone)/CurStatisticalInfo/TapDamageTxt", 3));
+        Assert.Equal("0.17", run.Label(Stats + "CriticalChanceTxt", 3));
+        Assert.Equal("0.5", run.Label(Stats + "TapDamageTxt", 3));
         // Shadow Clone hits with no tap.
-        Assert.NotEqual(run.Label(hp, 4), run.Label(hp, 5));
+        Assert.True(Enumerable.Range(4, 5).Select(n => run.Label(hp, n)).Distinct().Count() > 1);
         // Durations over: tap damage back, clone and its effect gone, cooldowns shown.
-        Assert.Equal(before, Big(run.Label(tap, 6)));
-        Assert.False(run.Shows("UIRoot/NGUI_Effect(Clone)/CloneAttackEffect/CloneEffect(Clone)", 7));
-        Assert.Equal(run.Label(hp, 6), run.Label(hp, 8));
-        Assert.True(string.CompareOrdinal(run.Label(U(Skill + "3/timer"), 6), "09:00") > 0);
-        Assert.True(run.Shows(U(Skill + "3") + " [disabled]", 6));
-        Assert.Equal("0.02", run.Label("UIRoot/NGUI_DataStatistical(Clone)/CurStatisticalInfo/CriticalChanceTxt", 9));
-        Assert.Equal("0", run.Label("UIRoot/NGUI_DataStatistical(Clone)/CurStatisticalInfo/TapDamageTxt", 9));
+        Assert.Equal(before, Big(run.Label(tap, 9)));
+        Assert.True(run.Shows(U(Skill + "3") + " [disabled]", 9));
+        Assert.True(string.CompareOrdinal(run.Label(U(Skill + "3/timer"), 9), "09:00") > 0);
+        Assert.False(run.Shows("UIRoot/NGUI_Effect(Clone)/CloneAttackEffect/CloneEffect(Clone)", 10));
+        Assert.Equal(run.Label(hp, 11), run.Label(hp, 12));
+        Assert.Equal("0.02", run.Label(Stats + "CriticalChanceTxt", 13));
+        Assert.Equal("0", run.Label(Stats + "TapDamageTxt", 13));
     }
 
     [Fact]
     public void PrestigeAddsTheShownRelicsAndStartsOver()
     {
         const string Panel = "NGUI_PlayerResetting(Clone)/";
-        // The hero's levels lift the level bonus to 2, so relics counted after the heroes are
-        // gone would fall short of the panel.
-        string script = Level60(true)
+        const string Relics = "NGUI_PlayerInfo(Clone)/Window/ArtifactList/NumTxt";
+        // Past PrestigeLevel (100), a hero at level 50 (its skills of levels 10 and 25 bought)
+        // lifts the level bonus; a skill runs and coins are in the air when Sure is clicked.
+        string script = Play(230, 10, true)
             + "click " + Tab + "HeroBtn\nrepeat 12 click " + Hero + "Button\nclick " + Hero + "SkillButton\n"
-            + "repeat 15 click " + Hero + "Button\nclick " + Hero + "SkillButton\nrepeat 20 click " + Hero + "Button\n"
+            + "repeat 15 click " + Hero + "Button\nclick " + Hero + "SkillButton\nrepeat 30 click " + Hero + "Button\n"
             + "click " + Tab + "PlayerBtn\nclick " + Row + "5/Button\nclick " + Skill + "4\n"
             + "repeat 10 click BackGroundClick\nclick " + Row + "7/Button\nscreen\nscreen Hero\n"
             + "click " + Panel + "CancelBtn\nscreen\n"
             + "click " + Row + "7/Button\nclick " + Panel + "SureBtn\nscreen\nscreen Hero\n";
         HostRun run = HostRun.Start(script);
         Assert.DoesNotContain("Exception", run.Err);
-        Assert.True(Num(run.Label(U(Row + "0/LevelTxt"), 0).Substring(3)) >= 60);
+        int level = Num(run.Label(U(Row + "0/LevelTxt"), 0).Substring(3));
+        Assert.InRange(level, 100, 149);
+        Assert.Equal("Lv.50", run.Label(U(Hero + "LevelTxt"), 0));
         Assert.True(run.Shows(U(Main + "Coins/Coin(Clone)"), 0));
-        Assert.Equal("2", run.Label(U(Panel + "HeroBonusNumTxt"), 0));
-        Assert.Equal("2", run.Label(U(Panel + "FullTeamBonusNumTxt"), 0));
-        Assert.Equal("0", run.Label(U(Panel + "GateBonusNumTxt"), 0));
-        Assert.Equal("4", run.Label(U(Panel + "TotalBonusNumTxt"), 0));
-        Assert.Equal("0", run.Label(U("NGUI_PlayerInfo(Clone)/Window/ArtifactList/NumTxt"), 0));
         Assert.Contains("\nHero/", run.Screen(1));
+        // (player + hero levels) / 50, the gate bonus, doubled for a team with no dead hero.
+        int levelBonus = Num(run.Label(U(Panel + "HeroBonusNumTxt"), 0));
+        int gateBonus = Num(run.Label(U(Panel + "GateBonusNumTxt"), 0));
+        Assert.Equal((level + 50) / 50, levelBonus);
+        Assert.Equal((levelBonus + gateBonus).ToString(), run.Label(U(Panel + "FullTeamBonusNumTxt"), 0));
+        string total = run.Label(U(Panel + "TotalBonusNumTxt"), 0);
+        Assert.Equal((2 * (levelBonus + gateBonus)).ToString(), total);
+        int relics = Num(run.Label(U(Relics), 0));
         // Cancel closes and changes nothing.
         Assert.False(run.Shows(U(Panel.TrimEnd('/')), 2));
-        Assert.Equal(run.Label(U(Row + "0/LevelTxt"), 0), run.Label(U(Row + "0/LevelTxt"), 2));
-        // Sure: the relics, gate 1, level 1, no gold, no heroes, skills back to level 0.
+        Assert.Equal("Lv." + level, run.Label(U(Row + "0/LevelTxt"), 2));
+        // Sure: the relics shown, gate 1, level 1, no gold, no heroes, skills back to level 0.
         Assert.False(run.Shows(U(Panel.TrimEnd('/')), 3));
-        Assert.Equal("4", run.Label(U("NGUI_PlayerInfo(Clone)/Window/ArtifactList/NumTxt"), 3));
+        Assert.Equal((relics + Num(total)).ToString(), run.Label(U(Relics), 3));
         Assert.Equal("1", run.Label(U(Main + "stageInfo/CurGateTxt"), 3));
         Assert.Equal("1/10", run.Label(U(Main + "stageInfo/Gate_progress/Cur_progress"), 3));
         Assert.Equal("0", run.Label(U(Main + "playerInfo/PlayerGold/Value"), 3));
