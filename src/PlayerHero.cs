@@ -171,6 +171,8 @@ public class PlayerHero : BSingleton<PlayerHero> {
             BSingleton<PlayerData>.Instance.PlayerGold -= BigMathTool.StringToBigNum(skillConfig.UnlockCost);
             BSingleton<PlayerData>.Instance.UpdateTapDamage();
         }
+        BSingleton<PlayerData>.Instance.Ngui_Main.UpdateHeroDps();
+        BSingleton<PlayerData>.Instance.Ngui_playerInfo.UpdateHeroDamage();
         
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIGrid, written for this project's host from the game's callers:
-// the active children in name order (ordinal), and Reposition laying them out in a column.
+// the children in name order (ordinal; inactive ones left out unless hideInactive is off), and
+// Reposition laying them out in a column.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,7 +10,10 @@ public class UIGrid : MonoBehaviour
     /// <summary>Distance between two rows laid out by Reposition.</summary>
     public float cellHeight = 200f;
 
-    /// <summary>The active children of this object, sorted by name (ordinal).</summary>
+    /// <summary>Whether inactive children are left out (NGUI's default) or listed too.</summary>
+    public bool hideInactive = true;
+
+    /// <summary>The (active) children of this object, sorted by name (ordinal).</summary>
     public List<Transform> GetChildList()
     {
         Transform t = transform;
@@ -17,7 +21,7 @@ public class UIGrid : MonoBehaviour
         for (int i = 0; i < t.childCount; i++)
         {
             Transform child = t.GetChild(i);
-            if (child != null && child.gameObject.activeSelf)
+            if (child != null && (!hideInactive || child.gameObject.activeSelf))
                 result.Add(child);
         }
         // A stable sort keeps the child order among equal names.
