@@ -57,6 +57,7 @@ public class PlayerArtifact : BSingleton<PlayerArtifact> {
 		BSingleton<PlayerData>.Instance.UpdateTapDamage();
 		if (BSingleton<PlayerData>.Instance.Ngui_playerInfo) {
 			BSingleton<PlayerData>.Instance.Ngui_playerInfo.UpdateArtifactItems();
+			BSingleton<PlayerData>.Instance.Ngui_playerInfo.UpdateArtifactInfo();
 		}
 	}
 

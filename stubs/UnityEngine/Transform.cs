@@ -95,7 +95,8 @@ namespace UnityEngine
 		}
 
 		// Path lookup ("a/b/c") among children, active or not. On an auto-fill object a missing
-		// path is created as empty active objects.
+		// path is created as empty active objects, except a "(Clone)" name: Instantiate makes
+		// those at run time, so no prefab authors them and a missing one is really missing.
 		public Transform Find(string name)
 		{
 			if (name == null)
@@ -116,7 +117,7 @@ namespace UnityEngine
 				}
 				if (ReferenceEquals(next, null))
 				{
-					if (!m_GameObject.m_AutoFill)
+					if (!m_GameObject.m_AutoFill || part.EndsWith("(Clone)"))
 						return null;
 					next = current.CreateChild(part);
 				}
