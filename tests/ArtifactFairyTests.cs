@@ -169,14 +169,18 @@ public class ArtifactFairyTests
     public void AchievementRewardPaysDiamondsAndMovesToTheNextTier()
     {
         const string R0 = Ach + Row + "AchievementItem0/";
+        const string Fairy = Main + "FairyFly/huiye(Clone)";
         HostRun run = HostRun.Start("wait 3\nclick " + Main + "functionBtns/AchievementBtn\nwait 0.1\n" +
-            "click " + Ach + "Btn_Return\nscreen " + Main + "FairyFly\n" +
-            "repeat 600 click BackGroundClick\nwait 5\nclick " + Main + "functionBtns/AchievementBtn\nwait 0.1\n" +
-            Show(Ach) + "click " + R0 + "rewardBtn\n" + Show(Ach) +
+            "click " + Ach + "Btn_Return\n" + Show(Main + "FairyFly") +
+            "repeat 600 click BackGroundClick\nwait 50\nclick " + Main + "functionBtns/AchievementBtn\nwait 0.1\n" +
+            Show(Ach) + Show(Main + "FairyFly") + "click " + R0 + "rewardBtn\n" + Show(Ach) +
             "click " + Ach + "Btn_Return\nscreen\n");
         Assert.DoesNotContain("Exception", run.Err);
-        // Hiding the fairy while none exists makes no fairy.
-        Assert.False(run.Shows(Main + "FairyFly/huiye(Clone)", 0));
+        // Hiding the fairy while none exists makes no fairy; the fairy that flies in later is
+        // hidden while the panel is open and shown again when it closes.
+        Assert.False(run.Shows(Fairy, 0));
+        Assert.True(run.Shows(Fairy + "/huiye [hidden]", 2));
+        Assert.True(run.Shows("UIRoot/" + Fairy + "/huiye", 4) && !run.Shows("UIRoot/" + Fairy + "/huiye [hidden]", 4));
         // One row per achievement, each with its star, goal, progress and reward.
         Assert.True(run.Shows(Ach + Row + "AchievementItem13/Texture", 1));
         Assert.False(run.Shows(Ach + Row + "AchievementItem14", 1));
@@ -188,11 +192,11 @@ public class ArtifactFairyTests
         Assert.True(run.Shows(Ach + Row + "AchievementItem2/rewardBtn [disabled]", 1));
         Assert.Equal("0", run.Label(Ach + "diamondNum", 1));
         // The reward pays 5 diamonds and the row moves to the next tier.
-        Assert.Equal("5", run.Label(Ach + "diamondNum", 2));
-        Assert.Equal("s", run.Label(R0 + "star", 2));
-        Assert.Equal("Kill 100 monsters", run.Label(R0 + "content", 2));
-        Assert.Equal("10", run.Label(R0 + "rewardNum", 2));
-        Assert.True(run.Shows(R0 + "rewardBtn [disabled]", 2));
-        Assert.False(run.Shows("UIRoot/" + Ach.TrimEnd('/'), 3));
+        Assert.Equal("5", run.Label(Ach + "diamondNum", 3));
+        Assert.Equal("s", run.Label(R0 + "star", 3));
+        Assert.Equal("Kill 100 monsters", run.Label(R0 + "content", 3));
+        Assert.Equal("10", run.Label(R0 + "rewardNum", 3));
+        Assert.True(run.Shows(R0 + "rewardBtn [disabled]", 3));
+        Assert.False(run.Shows("UIRoot/" + Ach.TrimEnd('/'), 4));
     }
 }
