@@ -72,7 +72,6 @@ public static class Host
             Button(pay.easyPay[i], "Buy", () => GameObject.Find("firstCost").GetComponent<showFirstCost>().Buy(pack));
             Button(pay.easyPay[i], "Close", pay.CloseEasyPay);
         }
-        BuildSceneUi();
         main.AddComponent<Main>().UrlPhpPath = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8787/";
         main.SetActive(true);
         Frame();
