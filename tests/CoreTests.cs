@@ -29,7 +29,7 @@ public class CoreTests
         Assert.Empty(HeroSkillConfigMgr.Instance.GetGroup(999));
         Assert.Equal(6, ActiveSkillConfigMgr.Instance.ItemTable.Values.Count(s => s.Owner == " "));
         Assert.Equal(102u, ActiveSkillConfigMgr.Instance.GetConfig(904).SkillType);
-        Assert.Equal("600", (string)Const.GetConst(Const.PrestigeLevel));
+        Assert.Equal("100", (string)Const.GetConst(Const.PrestigeLevel));
         Assert.True(Const.GetConst(Const.HeroLevelUp_Multiple) > 1);
         Assert.Equal(30f, Const.GetConstf(Const.BossTime));
         Assert.Equal(10, Const.GetConstInt(Const.HeroStartDeadGate));

@@ -145,8 +145,8 @@ public class ServerTests
             const string Rank = "UIRoot/NGUI_MatchRank(Clone)/";
             Assert.Equal("2", run.Label(Main + "stageInfo/CurGateTxt", 2));
             string ranks = run.Screen(2);
-            int rival = ranks.IndexOf("NameTxt \"Rival\"");
-            Assert.True(rival >= 0 && rival < ranks.IndexOf("NameTxt \"Alice\""));
+            int rival = ranks.IndexOf(Rank + "ScrollView/Grid/Item/NameTxt \"Rival\"");
+            Assert.True(rival >= 0 && rival < ranks.IndexOf("NameTxt \"Alice\"", rival));
             Assert.Contains(Rank + "ScrollView/Grid/Item/Label \"Stage2\"", ranks);
             Assert.EndsWith("until match ends", run.Label(Rank + "TimeTxt", 2));
             Assert.Contains("<f_level>1</f_level>", ReadSave(first.DataDir, "t_PlayerInfo"));
