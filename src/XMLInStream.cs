@@ -54,7 +54,7 @@ namespace XMLTool
             if (element != null)
             {
                 string text = element.InnerText.Trim();
-                value = string.Equals(text, "true", StringComparison.OrdinalIgnoreCase) || text == "1";
+                value = string.Equals(text, "true", StringComparison.OrdinalIgnoreCase);
             }
             return this;
         }
@@ -64,13 +64,11 @@ namespace XMLTool
         /// </summary>
         public XMLInStream List(string tag, Action<XMLInStream> callback)
         {
-            if (current == null)
-                return this;
             string name = XmlConvert.EncodeLocalName(tag);
             foreach (XmlNode node in current.ChildNodes)
             {
                 XmlElement element = node as XmlElement;
-                if (element != null && element.Name == name && callback != null)
+                if (element != null && element.Name == name)
                     callback(new XMLInStream(element));
             }
             return this;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -60,8 +59,6 @@ namespace XMLTool
         /// </summary>
         public XMLOutStream End()
         {
-            if (openStack.Count == 0)
-                throw new InvalidOperationException("XMLOutStream.End without an open element");
             openStack.Pop();
             return this;
         }
@@ -85,8 +82,6 @@ namespace XMLTool
 
         private XMLOutStream AddContent(string tag, string value)
         {
-            if (openStack.Count == 0)
-                throw new InvalidOperationException("XMLOutStream.Content without an open element: " + tag);
             XmlElement element = doc.CreateElement(XmlConvert.EncodeLocalName(tag));
             if (value == null)
                 element.SetAttribute(strNullAttribute, "true");
