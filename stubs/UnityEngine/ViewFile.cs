@@ -1,5 +1,5 @@
 // Stand-in for Unity's prefab and animator-controller assets, written for this project's host:
-// reads the plain .view and .controller files (formats in the project's contract) into prefab
+// reads the plain .view and .controller files (formats in README.md) into prefab
 // GameObjects and RuntimeAnimatorControllers.
 using System;
 using System.Collections;
