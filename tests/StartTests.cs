@@ -20,7 +20,10 @@ public class StartTests
         Assert.Equal("1", run.Label(Main + "playerInfo/TapDps_Value"));
         Assert.False(string.IsNullOrEmpty(run.Label(Main + "playerInfo/HeroDps_Title")));
         Assert.True(run.Shows(Main + "functionBtns/RankBtn"));
-        Assert.True(run.Shows("UIRoot/NGUI_PlayerInfo(Clone)"));
+        const string Rows = "UIRoot/NGUI_PlayerInfo(Clone)/Window/PlayerList/Scroll View/Grid/";
+        Assert.Equal("Lv.1", run.Label(Rows + "Item0/LevelTxt"));
+        Assert.True(run.Shows(Rows + "Item7"));
+        Assert.False(run.Shows(Rows + "Item8"));
         Assert.False(run.Shows("UIRoot/Loading"));
         Assert.True(run.Shows("UIRoot/NGUI_InputName(Clone)/Input/LabelName"));
     }
