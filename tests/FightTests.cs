@@ -1,7 +1,5 @@
 using System.IO;
 using System.Text;
-using System.Text.RegularExpressions;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
 /// <summary>Issue 5: tap, kill, gold, next monster, boss fight, heroes attack, new-stage banner.</summary>
@@ -20,27 +18,9 @@ public class FightTests
         return sb.ToString();
     }
 
-    /// <summary>The save file of a table (LocalBase: name and content encrypted with Main's key).</summary>
-    static string SaveFile(string dir, string table)
-    {
-        ObscuredPrefs.SetNewCryptoKey("YOUR_ENCRYPTION_KEY");
-        return Path.Combine(dir, ObscuredPrefs.EncryptKey(table) + ".txt");
-    }
-
-    static string Saved(string dir, string table)
-    {
-        return ObscuredPrefs.DecryptKey(File.ReadAllText(SaveFile(dir, table)));
-    }
-
-    /// <summary>A save from a first start with t_PlayerInfo fields replaced (name, value pairs).</summary>
     static string SeededSave(params string[] fields)
     {
-        string dir = HostRun.Start("wait 3\nquit\n").DataDir;
-        string xml = Saved(dir, "t_PlayerInfo");
-        for (int i = 0; i < fields.Length; i += 2)
-            xml = Regex.Replace(xml, "<" + fields[i] + ">[^<]*<", "<" + fields[i] + ">" + fields[i + 1] + "<");
-        File.WriteAllText(SaveFile(dir, "t_PlayerInfo"), ObscuredPrefs.EncryptKey(xml));
-        return dir;
+        return HostRun.EditSave(HostRun.Start("wait 3\nquit\n").DataDir, "t_PlayerInfo", fields);
     }
 
     [Fact]
@@ -51,7 +31,7 @@ public class FightTests
         Assert.Equal("9", run.Label(Boss + "BossBlod"));
         Assert.True(run.Shows(Boss + "BossBlod_Bar slider=0.90"));
         Assert.Equal("1", run.Label(Main + "FlyString(Clone)"));
-        Assert.Contains("<TapCount>1</TapCount>", Saved(run.DataDir, "t_StatisticsData"));
+        Assert.Contains("<TapCount>1</TapCount>", HostRun.ReadSave(run.DataDir, "t_StatisticsData"));
     }
 
     [Fact]
@@ -94,7 +74,7 @@ public class FightTests
         HostRun run = HostRun.Start("wait 3\nscreen\n" + Tap + "wait 1\nscreen\nquit\n", dir);
         Assert.Equal("Slime King", run.Label(Boss + "BossName", 0));
         Assert.Equal("21", run.Label(Stage + "CurGateTxt", 1));
-        Assert.Contains("<f_redHeart>1</f_redHeart>", Saved(dir, "t_PlayerInfo"));
+        Assert.Contains("<f_redHeart>1</f_redHeart>", HostRun.ReadSave(dir, "t_PlayerInfo"));
     }
 
     [Fact]

@@ -1,6 +1,3 @@
-using System.IO;
-using System.Text.RegularExpressions;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
 /// <summary>
@@ -30,14 +27,7 @@ public class HeroTests
     /// </summary>
     static string SavedAtGateThree(params string[] fields)
     {
-        string dir = HostRun.Start(ToGateThree + HeroGuide + "quit\n").DataDir;
-        ObscuredPrefs.SetNewCryptoKey("YOUR_ENCRYPTION_KEY");
-        string file = Path.Combine(dir, ObscuredPrefs.EncryptKey("t_PlayerInfo") + ".txt");
-        string xml = ObscuredPrefs.DecryptKey(File.ReadAllText(file));
-        for (int i = 0; i < fields.Length; i += 2)
-            xml = Regex.Replace(xml, "<" + fields[i] + ">[^<]*<", "<" + fields[i] + ">" + fields[i + 1] + "<");
-        File.WriteAllText(file, ObscuredPrefs.EncryptKey(xml));
-        return dir;
+        return HostRun.EditSave(HostRun.Start(ToGateThree + HeroGuide + "quit\n").DataDir, "t_PlayerInfo", fields);
     }
 
     [Fact]

@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Runs the host example in its own process (the game keeps its state in static singletons, so
@@ -84,5 +86,27 @@ public class HostRun
             if (line == path || line.StartsWith(path + " ")) return true;
         }
         return false;
+    }
+
+    /// <summary>A save file's text (LocalBase: name and content encrypted with Main's key).</summary>
+    public static string ReadSave(string dataDir, string table)
+    {
+        return ObscuredPrefs.DecryptKey(File.ReadAllText(SaveFile(dataDir, table)));
+    }
+
+    /// <summary>Replaces fields of a save file (name, value pairs) and returns the data folder.</summary>
+    public static string EditSave(string dataDir, string table, params string[] fields)
+    {
+        string xml = ReadSave(dataDir, table);
+        for (int i = 0; i < fields.Length; i += 2)
+            xml = Regex.Replace(xml, "<" + fields[i] + ">[^<]*<", "<" + fields[i] + ">" + fields[i + 1] + "<");
+        File.WriteAllText(SaveFile(dataDir, table), ObscuredPrefs.EncryptKey(xml));
+        return dataDir;
+    }
+
+    static string SaveFile(string dataDir, string table)
+    {
+        ObscuredPrefs.SetNewCryptoKey(new Main().EncryptionKey);
+        return Path.Combine(dataDir, ObscuredPrefs.EncryptKey(table) + ".txt");
     }
 }

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Threading;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
 
 /// <summary>
@@ -20,18 +19,6 @@ public class ServerTests
     static Dictionary<string, string> Form(string uuid, string name, int stage)
     {
         return new Dictionary<string, string> { { "f_uuid", uuid }, { "f_name", name }, { "f_stage", stage.ToString() } };
-    }
-
-    /// <summary>The save table's file in the data folder, read or replaced as plain XML.</summary>
-    static string SaveFile(string dataDir, string table)
-    {
-        ObscuredPrefs.SetNewCryptoKey(new global::Main().EncryptionKey);
-        return Path.Combine(dataDir, ObscuredPrefs.EncryptKey(table) + ".txt");
-    }
-
-    static string ReadSave(string dataDir, string table)
-    {
-        return ObscuredPrefs.DecryptKey(File.ReadAllText(SaveFile(dataDir, table)));
     }
 
     [Fact]
@@ -65,7 +52,7 @@ public class ServerTests
             HostRun run = HostRun.Start(NameFirst + "wait 1\nscreen\nquit\n", null, server.BaseUrl);
             Assert.DoesNotContain("Exception", run.Err);
             Assert.False(run.Shows("UIRoot/NGUI_InputName(Clone)"));
-            Assert.Contains("<f_name>Alice</f_name>", ReadSave(run.DataDir, "t_PlayerInfo"));
+            Assert.Contains("<f_name>Alice</f_name>", HostRun.ReadSave(run.DataDir, "t_PlayerInfo"));
             HostRun again = HostRun.Start("wait 2\nscreen\n", run.DataDir, server.BaseUrl);
             Assert.True(again.Shows(Main + "functionBtns/RankBtn"));
             Assert.False(again.Shows("UIRoot/NGUI_InputName(Clone)"));
@@ -122,12 +109,10 @@ public class ServerTests
         {
             server.State.Handle("PlayerSignUpMatch", Form("rival", "Rival", 6));
             HostRun first = HostRun.Start(NameFirst + "quit\n", null, server.BaseUrl);
-            // The cheapest honest route to PlayerLevel >= PrestigeLevel (600): a save of a player
-            // at level 600 who never prestiged, made from the first run's save.
-            string save = SaveFile(first.DataDir, "t_PlayerInfo");
-            string info = ReadSave(first.DataDir, "t_PlayerInfo");
-            Assert.Contains("<f_level>1</f_level>", info);
-            File.WriteAllText(save, ObscuredPrefs.EncryptKey(info.Replace("<f_level>1</f_level>", "<f_level>600</f_level>")));
+            // The cheapest honest route to the sign-up's level 600: a save of a player at level 600
+            // who never prestiged, made from the first run's save.
+            HostRun.EditSave(first.DataDir, "t_PlayerInfo", "f_level", "600");
+            Assert.Contains("<f_level>600</f_level>", HostRun.ReadSave(first.DataDir, "t_PlayerInfo"));
 
             StringBuilder script = new StringBuilder("wait 2\nclick " + Btns + "MatchBtn\nwait 1\nscreen\n"
                 + "click NGUI_MatchSignUp(Clone)/Reward/StartBtn\nclick NGUI_PlayerResetting(Clone)/SureBtn\nwait 1\nscreen\n");
@@ -149,7 +134,7 @@ public class ServerTests
             Assert.True(rival >= 0 && rival < ranks.IndexOf("NameTxt \"Alice\"", rival));
             Assert.Contains(Rank + "ScrollView/Grid/Item/Label \"Stage2\"", ranks);
             Assert.EndsWith("until match ends", run.Label(Rank + "TimeTxt", 2));
-            Assert.Contains("<f_level>1</f_level>", ReadSave(first.DataDir, "t_PlayerInfo"));
+            Assert.Contains("<f_level>1</f_level>", HostRun.ReadSave(first.DataDir, "t_PlayerInfo"));
 
             int wait = 20500 - (int)clock.ElapsedMilliseconds;
             if (wait > 0) Thread.Sleep(wait);
@@ -160,8 +145,8 @@ public class ServerTests
             Assert.False(last.Shows(Main + "functionBtns/MatchRewardBtn", 1));
             Assert.Equal("Weapon Upgrades", last.Label("UIRoot/NGUI_Weapon(Clone)/Top_Text/Weapon_Level_Increase", 1));
             // Rank 2 of 2: the second prize row, 400 diamonds and 8 weapon levels.
-            Assert.Contains("<f_diamond>400</f_diamond>", ReadSave(first.DataDir, "t_PlayerInfo"));
-            string[] weapons = ReadSave(first.DataDir, "t_WeaponData").Split("<Level>");
+            Assert.Contains("<f_diamond>400</f_diamond>", HostRun.ReadSave(first.DataDir, "t_PlayerInfo"));
+            string[] weapons = HostRun.ReadSave(first.DataDir, "t_WeaponData").Split("<Level>");
             int levels = 0;
             for (int i = 1; i < weapons.Length; i++) levels += int.Parse(weapons[i].Substring(0, weapons[i].IndexOf('<')));
             Assert.Equal(8, levels);
