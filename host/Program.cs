@@ -193,6 +193,9 @@ public static class Host
             case "pause":
                 Engine.Pause(true);
                 break;
+            case "sleep":
+                System.Threading.Thread.Sleep((int)(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture) * 1000));
+                break;
             case "resume":
                 Engine.Pause(false);
                 Frame();

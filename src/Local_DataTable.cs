@@ -246,6 +246,7 @@ public class t_HeroData : LocalBase
     private string heroSkills;
     private string heroDamage;
     private int reliveTime;
+    private bool isEvolve;
 
     public t_HeroData()
     { }
@@ -280,11 +281,18 @@ public class t_HeroData : LocalBase
         set { reliveTime = value; }
     }
 
+    public bool IsEvolve
+    {
+        get { return isEvolve; }
+        set { isEvolve = value; }
+    }
+
     public void PlayerDataToLocal(HeroData heroData)
     {
         this.HeroId = (int)heroData.HeroId;
         this.HeroLevel = heroData.HeroLevel;
         this.ReliveTime = heroData.ReliveTime;
+        this.IsEvolve = heroData.IsEvolve;
         this.HeroSkills = Utils.ListToString(heroData.heroSkills, ",");
         this.HeroDamage = BigMathTool.BigNumToString(heroData.BaseHeroDamage);
     }
@@ -304,6 +312,7 @@ public class t_HeroData : LocalBase
         // The saved base damage is restored into HeroDamage rather than into the field it was read
         // from.
         heroData.HeroDamage = BigMathTool.StringToBigNum(this.HeroDamage, false);
+        heroData.IsEvolve = this.IsEvolve;
         // Run last so the unlock check sees the restored level and skill list.
         heroData.CheckHaveUnlockSkill();
     }

@@ -18,10 +18,12 @@ public class LogicInit : BSingleton<LogicInit>{
 	
 	void OfflineComplete()
 	{
-		// OfflineComplete is multicast and may be invoked again, so the isInit guard makes local
-		// data load only once.
+		// OfflineComplete runs again on every resume: local data loads only once, and later the
+		// time away counts against the cooldowns and may offer the offline gold.
 		if(isInit)
 		{
+			BSingleton<PlayerData>.Instance.UpdateSkillCdTime();
+			BSingleton<PlayerData>.Instance.Ngui_Main.CheckOfflineTime();
 			return;
 		}
 		UpdateLoadingPic(3);

@@ -32,6 +32,7 @@ public class NGUI_InputName : NGUI_Base
 			// The first-run flag is cleared only on confirm; cancelling leaves it set so the
 			// prompt can appear again.
 			BSingleton<PlayerData>.Instance.IsFrist = false;
+			GameObject.Find("Main").GetComponent<GuidLog>().PlayerNameInPutDone();
 
 			BSingleton<NGUIManager>.Instance.Delete ( "NGUI_InputName" );
 		};

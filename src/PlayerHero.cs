@@ -357,6 +357,7 @@ public class PlayerHero : BSingleton<PlayerHero> {
         if (Ngui_Main)
         {
             Ngui_Main.RemoveAllHero();
+            Ngui_Main.UpdateHeroDps();
         }
     }
 

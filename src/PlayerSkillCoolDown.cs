@@ -81,8 +81,8 @@ public class PlayerSkillCoolDown : MonoBehaviour
     public void Run(SkillData skilldate)
     {
         {
-            // A zero cooldown resets any running timer instead of starting one; a running timer is
-            // never restarted.
+            // A zero cooldown resets any running timer instead of starting one; otherwise the timer
+            // starts again from the remaining times it was given.
             if (coolDownTime <= 0f)
             {
                 if (timer.Active)
@@ -91,10 +91,6 @@ public class PlayerSkillCoolDown : MonoBehaviour
                     Stop();
                     timeTxt.text = string.Empty;
                 }
-                return;
-            }
-            else if (timer.Active)
-            {
                 return;
             }
             else

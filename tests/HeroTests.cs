@@ -86,7 +86,7 @@ public class HeroTests
         string dir = SavedAtGateThree("f_coin", "2E+6");
         HostRun run = HostRun.Start("wait 3\n" + HeroTab + Click + "0/Button\nrepeat 5 " + Click + "0/Button\n"
             + Click + "0/FastLevelUpBtnHundred\nscreen\n" + Click + "0/FastLevelUpBtnTen\nrepeat 4 " + Click
-            + "0/SkillButton\nscreen\n" + Click + "0/SkillButton\nscreen\n", dir);
+            + "0/SkillButton\nscreen\n" + Click + "0/SkillButton\nscreen\nquit\n", dir);
         Assert.DoesNotContain("Exception", run.Err);
         Assert.Equal("Lv.100", run.Label(Row + "0/LevelTxt", 0));
         Assert.Equal("1.20M", run.Label(Main + "playerInfo/PlayerGold/Value", 0));
@@ -110,6 +110,11 @@ public class HeroTests
         Assert.False(run.Shows(Row + "0/SkillButton", 2));
         Assert.Equal("642.26K", run.Label(Row + "0/Button/CostTxt", 2));
         Assert.Equal("9.08M", run.Label(Row + "0/FastLevelUpBtnTen/CostTxt", 2));
+        // After a restart the hero is still evolved: level-up shown at its tenfold cost, no evolve row.
+        HostRun next = HostRun.Start("wait 3\n" + HeroTab + "screen\n", dir);
+        Assert.Equal("Lv.101", next.Label(Row + "0/LevelTxt"));
+        Assert.Equal("642.26K", next.Label(Row + "0/Button/CostTxt"));
+        Assert.False(next.Shows(Row + "0/SkillButton"));
     }
 
     /// <summary>

@@ -270,6 +270,7 @@ public class PlayerTests
         Assert.Equal("1/10", run.Label(U(Main + "stageInfo/Gate_progress/Cur_progress"), 3));
         Assert.Equal("0", run.Label(U(Main + "playerInfo/PlayerGold/Value"), 3));
         Assert.Equal("1", run.Label(U(Main + "playerInfo/TapDps_Value"), 3));
+        Assert.Equal("0", run.Label(U(Main + "playerInfo/HeroDps_Value"), 3));
         Assert.Equal("Lv.1", run.Label(U(Row + "0/LevelTxt"), 3));
         for (int i = 1; i <= 6; i++)
         {

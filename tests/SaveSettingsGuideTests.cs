@@ -84,12 +84,15 @@ public class SaveSettingsGuideTests
         try
         {
             HostRun first = HostRun.Start(ToFiveOfTen + LevelUp +
-                "click NGUI_Main(Clone)/playerInfo/Grid/Skill0\nwait 6\nscreen NGUI_Main(Clone)/playerInfo/Grid\nquit\n",
+                "click NGUI_Main(Clone)/playerInfo/Grid/Skill0\nwait 6\nscreen NGUI_Main(Clone)/playerInfo/Grid\n" +
+                "pause\nsleep 4\nresume\nwait 3\nscreen NGUI_Main(Clone)/playerInfo/Grid\nquit\n",
                 null, server.BaseUrl);
             Thread.Sleep(4000);
             HostRun next = HostRun.Start("wait 3\nscreen NGUI_Main(Clone)/playerInfo/Grid\nquit\n", first.DataDir, server.BaseUrl);
             const string timer = "NGUI_Main(Clone)/playerInfo/Grid/Skill0/timer";
-            int before = Seconds(first.Label(timer));
+            // Paused 4 s and resumed: those 4 s are taken off on top of the 3 s played since.
+            Assert.InRange(Seconds(first.Label(timer)) - Seconds(first.Label(timer, 1)), 4 + 3, 4 + 3 + 2);
+            int before = Seconds(first.Label(timer, 1));
             int after = Seconds(next.Label(timer));
             // The 4 s away are taken off on top of the ~2 s run since the load (without the server
             // only those ~2 s are).
@@ -162,7 +165,8 @@ public class SaveSettingsGuideTests
     public void GuideShowsItsStepsPaysTwiceAndKeepsTheTabsOnLaterStarts()
     {
         HostRun first = HostRun.Start(
-            "wait 2\nscreen playerGuid\nrepeat 10 click NGUI_Main(Clone)/stageInfo/BackGround\nscreen playerGuid\n" +
+            "wait 2\ntype NGUI_InputName(Clone)/Input Alice\nclick NGUI_InputName(Clone)/Btn_Sure\n" +
+            "screen playerGuid\nrepeat 10 click NGUI_Main(Clone)/stageInfo/BackGround\nscreen playerGuid\n" +
             "click NGUI_Main(Clone)/stageInfo/BackGround\nscreen playerGuid\n" +
             Kills(4) + "wait 5\nscreen\n" + LevelUp + "screen NGUI_Main(Clone)/playerInfo/PlayerGold\n" +
             ToGateThree + "screen\n" + HeroSteps + "screen playerGuid\nquit\n");
@@ -187,7 +191,7 @@ public class SaveSettingsGuideTests
             Assert.True(first.Shows(Info + "Tab/" + tab, 5));
         Assert.True(first.Shows("playerGuid/allSet", 6));
         string xml = File.ReadAllText(Path.Combine(first.DataDir, "guid.xml"));
-        foreach (string step in new[] { "fightGuid", "playerLevelUp", "getHero", "donePlayerGetMoney_1", "donePlayerGetMoney_2" })
+        foreach (string step in new[] { "fightGuid", "playerLevelUp", "getHero", "donePlayerNameInPut", "donePlayerGetMoney_1", "donePlayerGetMoney_2" })
             Assert.Contains(step + "=\"0\"", xml);
 
         HostRun next = HostRun.Start("wait 2\nscreen\nwait 10\nscreen\nquit\n", first.DataDir);
@@ -198,6 +202,7 @@ public class SaveSettingsGuideTests
                 Assert.True(next.Shows(Info + "Tab/" + tab, n));
             Assert.False(next.Shows(Guid + "fight_Guid", n));
             Assert.False(next.Shows(Guid + "get_HeroGuid0", n));
+            Assert.True(next.Shows(Guid + "allSet", n));
         }
     }
 

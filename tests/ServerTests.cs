@@ -182,7 +182,7 @@ public class ServerTests
     }
 }
 
-/// <summary>J18: its minute away runs beside the other server tests.</summary>
+/// <summary>J18: its minutes away (paused, then quit) run beside the other server tests.</summary>
 public class ServerTestsOfflineGold
 {
     const string Main = "UIRoot/NGUI_Main(Clone)/";
@@ -199,10 +199,15 @@ public class ServerTestsOfflineGold
             for (int i = 0; i < 10; i++) script.Append(Taps);
             script.Append("wait 5\nclick NGUI_PlayerInfo(Clone)/Tab/PlayerBtn\nrepeat 30 click NGUI_PlayerInfo(Clone)/Window/PlayerList/Scroll View/Grid/Item0/Button\n");
             for (int i = 0; i < 20; i++) script.Append(Taps);
-            script.Append("click NGUI_PlayerInfo(Clone)/Tab/HeroBtn\nclick NGUI_PlayerInfo(Clone)/Window/HeroList/Scroll View/Grid/Item0/Button\nwait 1\nscreen\nquit\n");
+            script.Append("click NGUI_PlayerInfo(Clone)/Tab/HeroBtn\nclick NGUI_PlayerInfo(Clone)/Window/HeroList/Scroll View/Grid/Item0/Button\nwait 1\nscreen\n");
+            // A minute paused: on resume the button offers the gold for that time.
+            script.Append("pause\nsleep 61\nresume\nwait 3\nscreen\nclick NGUI_Main(Clone)/functionBtns/OfflineBtn\nwait 5\nscreen\nquit\n");
             HostRun first = HostRun.Start(script.ToString(), null, server.BaseUrl);
             Assert.NotEqual("0", first.Label(Main + "playerInfo/HeroDps_Value"));
             Assert.False(first.Shows(Main + "functionBtns/OfflineBtn"));
+            Assert.True(first.Shows(Main + "functionBtns/OfflineBtn", 1));
+            Assert.False(first.Shows(Main + "functionBtns/OfflineBtn", 2));
+            Assert.NotEqual(first.Label(Main + "playerInfo/PlayerGold/Value", 1), first.Label(Main + "playerInfo/PlayerGold/Value", 2));
 
             Thread.Sleep(61000);
             HostRun run = HostRun.Start("wait 3\nscreen\nclick NGUI_Main(Clone)/functionBtns/OfflineBtn\nwait 5\nscreen\nquit\n", first.DataDir, server.BaseUrl);
