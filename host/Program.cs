@@ -42,7 +42,7 @@ public static class Host
         return go;
     }
 
-    /// <summary>The scene objects that must exist before Main.Awake (jobs.md 2.1, 2.3).</summary>
+    /// <summary>The scene objects that must exist before Main.Awake.</summary>
     static void BuildScene()
     {
         uiRoot = Make("UIRoot", null);

@@ -40,7 +40,7 @@ public class CCfg1GroupMgrTemplate<TMgr, TKey, TItem> : BSingleton<TMgr>
     public List<TItem> GetGroup(TKey key)
     {
         List<TItem> group;
-        if (key != null && groupDic.TryGetValue(key, out group))
+        if (groupDic.TryGetValue(key, out group))
             return group;
         return new List<TItem>();
     }

@@ -40,7 +40,7 @@ public class CCfg1KeyMgrTemplate<TMgr, TKey, TItem> : BSingleton<TMgr>
     public TItem GetConfig(TKey key)
     {
         TItem item;
-        if (key != null && itemTable.TryGetValue(key, out item))
+        if (itemTable.TryGetValue(key, out item))
             return item;
         return null;
     }

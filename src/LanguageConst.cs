@@ -120,8 +120,6 @@ public static class LanguageConst
     /// </summary>
     public static string ChangeString(string format, string arg1, string arg2)
     {
-        if (format == null)
-            return string.Empty;
-        return format.Replace("{0}", arg1 ?? string.Empty).Replace("{1}", arg2 ?? string.Empty);
+        return format.Replace("{0}", arg1).Replace("{1}", arg2);
     }
 }

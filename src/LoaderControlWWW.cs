@@ -21,16 +21,10 @@ public class LoaderControlWWW : BSingleton<LoaderControlWWW>
     }
 
     /// <summary>
-    /// Starts a request for fullPath and calls back with it once it is done. Without a host
-    /// nothing is loaded and the callback is not called.
+    /// Starts a request for fullPath and calls back with it once it is done.
     /// </summary>
     public void Load(string fullPath, Action<WWW> callBack)
     {
-        if (mono == null)
-        {
-            Log.Error("LoaderControlWWW: no MonoBehaviour set, cannot load " + fullPath);
-            return;
-        }
         mono.StartCoroutine(LoadWWW(fullPath, callBack));
     }
 
@@ -38,9 +32,6 @@ public class LoaderControlWWW : BSingleton<LoaderControlWWW>
     {
         WWW www = new WWW(fullPath);
         yield return www;
-        WWW old;
-        if (wwwDic.TryGetValue(fullPath, out old) && old != www)
-            old.Dispose();
         wwwDic[fullPath] = www;
         if (callBack != null)
             callBack(www);
@@ -51,8 +42,6 @@ public class LoaderControlWWW : BSingleton<LoaderControlWWW>
     /// </summary>
     public void Dispose(string fullPath)
     {
-        if (fullPath == null)
-            return;
         WWW www;
         if (!wwwDic.TryGetValue(fullPath, out www))
             return;

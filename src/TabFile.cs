@@ -5,7 +5,7 @@ using System.Globalization;
 /// <summary>
 /// Tab-separated table: the first line names the columns, every further line is one row.
 /// Cells are split on '\t' only and never trimmed (a cell of one space is a real value).
-/// A trailing '\r' is dropped, blank lines are skipped and a leading BOM is removed.
+/// Blank lines are skipped.
 /// </summary>
 public class TabFile
 {
@@ -20,18 +20,10 @@ public class TabFile
     public TabFile(string strName, string text)
     {
         this.strName = strName;
-        if (text == null)
-            text = string.Empty;
-        if (text.Length > 0 && text[0] == '\uFEFF')
-            text = text.Substring(1);
-
         string[] lines = text.Split('\n');
         bool bHeader = true;
-        foreach (string rawLine in lines)
+        foreach (string line in lines)
         {
-            string line = rawLine;
-            if (line.EndsWith("\r"))
-                line = line.Substring(0, line.Length - 1);
             if (line.Length == 0)
                 continue;
 
@@ -53,14 +45,6 @@ public class TabFile
     }
 
     /// <summary>
-    /// Number of data rows (the header is not counted).
-    /// </summary>
-    public int RowCount
-    {
-        get { return rowLst.Count; }
-    }
-
-    /// <summary>
     /// Moves to the next data row; false once every row has been read.
     /// </summary>
     public bool Next()
@@ -74,6 +58,7 @@ public class TabFile
     /// <summary>
     /// Cell of the current row in the named column, as uint, int, float or string (invariant
     /// culture). A missing column throws with the column name; a short row reads as empty text.
+    /// A cell that does not parse throws the parser's exception.
     /// </summary>
     public T Get<T>(string columnName)
     {
@@ -87,25 +72,14 @@ public class TabFile
         string cell = index < cells.Length ? cells[index] : string.Empty;
 
         Type type = typeof(T);
-        try
-        {
-            if (type == typeof(string))
-                return (T)(object)cell;
-            if (type == typeof(uint))
-                return (T)(object)uint.Parse(cell, NumberStyles.Integer, CultureInfo.InvariantCulture);
-            if (type == typeof(int))
-                return (T)(object)int.Parse(cell, NumberStyles.Integer, CultureInfo.InvariantCulture);
-            if (type == typeof(float))
-                return (T)(object)float.Parse(cell, NumberStyles.Float, CultureInfo.InvariantCulture);
-        }
-        catch (FormatException)
-        {
-            throw new FormatException("TabFile " + strName + ": row " + (curRow + 1) + " column \"" + columnName + "\": \"" + cell + "\" is not a " + type.Name);
-        }
-        catch (OverflowException)
-        {
-            throw new FormatException("TabFile " + strName + ": row " + (curRow + 1) + " column \"" + columnName + "\": \"" + cell + "\" is out of range for " + type.Name);
-        }
+        if (type == typeof(string))
+            return (T)(object)cell;
+        if (type == typeof(uint))
+            return (T)(object)uint.Parse(cell, NumberStyles.Integer, CultureInfo.InvariantCulture);
+        if (type == typeof(int))
+            return (T)(object)int.Parse(cell, NumberStyles.Integer, CultureInfo.InvariantCulture);
+        if (type == typeof(float))
+            return (T)(object)float.Parse(cell, NumberStyles.Float, CultureInfo.InvariantCulture);
         throw new NotSupportedException("TabFile " + strName + ": type " + type.Name + " is not supported");
     }
 }

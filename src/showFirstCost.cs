@@ -421,7 +421,7 @@ public class showFirstCost : MonoBehaviour {
 				buyDiam =false;
 				TDGAVirtualCurrency.OnChargeSuccess(order);
 			}
-			if(witch < icons.Length) ShowIcon(icons[witch],iconPos);
+			ShowIcon(icons[witch],iconPos);
 		}else{
 			buyHero = false;
 		}

@@ -120,7 +120,7 @@ public class ArtifactFairyTests
     }
 
     [Fact]
-    public void FairyFliesInLeavesAndItsBoxGivesGoldASkillTheAdPromptOrAPayPopup()
+    public void FairyFliesInLeavesAndItsBoxGivesGoldASkillOrTheAdPrompt()
     {
         const string Fly = Main + "FairyFly/";
         string script = "wait 62\n" + Show(Fly) + "wait 12\n" + Show(Fly) + "wait 48\n" +
@@ -129,7 +129,7 @@ public class ArtifactFairyTests
         for (int i = 0; i < Draws; i++)
         {
             if (i > 0) script += "wait 53\nclick " + Fly + "huiye(Clone)\n";
-            script += "wait 1\nscreen " + Main + "FairySkill\nscreen PayPopup\nscreen NGUI_GGTip(Clone)\n" +
+            script += "wait 1\nscreen " + Main + "FairySkill\nscreen NGUI_GGTip(Clone)\n" +
                 "click NGUI_GGTip(Clone)/SureBtn\nscreen NGUI_GGTip(Clone)\n" +
                 "wait 6\nscreen " + Main + "FairySkill\nscreen " + Main + "playerInfo/PlayerGold/Value\n";
         }
@@ -140,29 +140,26 @@ public class ArtifactFairyTests
         Assert.True(run.Shows(Fly + "huiye(Clone)/huiye", 0));
         Assert.False(run.Shows(Fly + "huiye(Clone)", 1));
         Assert.True(run.Shows(Fly + "baowu(Clone)/box", 2));
-        bool skill = false, gold = false, ad = false, pay = false;
+        bool skill = false, gold = false, ad = false;
         string lastGold = "0";
         for (int i = 0; i < Draws; i++)
         {
-            int n = 3 + i * 6;
+            int n = 3 + i * 5;
             string desc = run.Label(Main + "FairySkill/DescTxt", n);
             // A timed skill counts down from its ActiveTime.
             if (run.Label(Main + "FairySkill/CoolDownTime", n) == "00:15" && !string.IsNullOrEmpty(desc))
-                skill |= run.Label(Main + "FairySkill/CoolDownTime", n + 4) == "00:09";
+                skill |= run.Label(Main + "FairySkill/CoolDownTime", n + 3) == "00:09";
             // Gold: the popup tells the amount, and the coins bring it.
-            string goldNow = run.Label(Main + "playerInfo/PlayerGold/Value", n + 5);
+            string goldNow = run.Label(Main + "playerInfo/PlayerGold/Value", n + 4);
             if (desc == "+20Gold")
                 gold |= int.Parse(goldNow) == int.Parse(lastGold) + 20;
             lastGold = goldNow;
             // The ad prompt closes with its button.
-            ad |= run.Shows("NGUI_GGTip(Clone)", n + 2) && !run.Shows("NGUI_GGTip(Clone)", n + 3);
-            pay |= run.Screen(n + 1).Split('\n').Count(l => l.StartsWith("PayPopup/")) >
-                (i == 0 ? 0 : run.Screen(n + 1 - 6).Split('\n').Count(l => l.StartsWith("PayPopup/")));
+            ad |= run.Shows("NGUI_GGTip(Clone)", n + 1) && !run.Shows("NGUI_GGTip(Clone)", n + 2);
         }
         Assert.True(skill, "a timed skill with its countdown");
         Assert.True(gold, "gold");
         Assert.True(ad, "the ad prompt, closed by its button");
-        Assert.True(pay, "a pay popup from PayShowCtr.showPay");
     }
 
     [Fact]

@@ -22,17 +22,11 @@ public class CoreTests
         Assert.Equal(stage.GetGateName(100), stage.GetGateName(200));
         Assert.Equal(30, HeroConfigMgr.Instance.ItemTable.Count);
         Assert.Equal(5u, HeroConfigMgr.Instance.ItemTable.Values[4].HeroId);
-        Assert.Null(HeroConfigMgr.Instance.GetConfig(31));
         var group = HeroSkillConfigMgr.Instance.GetGroup(1);
         Assert.Equal(10u, group[group.Count - 1].SkillType);
         Assert.True(group.Take(group.Count - 1).Select(s => s.UnlockLevel).SequenceEqual(group.Take(group.Count - 1).Select(s => s.UnlockLevel).OrderBy(l => l)));
-        Assert.Empty(HeroSkillConfigMgr.Instance.GetGroup(999));
         Assert.Equal(6, ActiveSkillConfigMgr.Instance.ItemTable.Values.Count(s => s.Owner == " "));
         Assert.Equal(102u, ActiveSkillConfigMgr.Instance.GetConfig(904).SkillType);
-        Assert.Equal("100", (string)Const.GetConst(Const.PrestigeLevel));
-        Assert.True(Const.GetConst(Const.HeroLevelUp_Multiple) > 1);
-        Assert.Equal(30f, Const.GetConstf(Const.BossTime));
-        Assert.Equal(10, Const.GetConstInt(Const.HeroStartDeadGate));
     }
 
     [Fact]

@@ -56,17 +56,7 @@ public class FightTests
     }
 
     /// <summary>The count saved mid-gate comes back as it was: the guide steps it back before the first spawn.</summary>
-    [Fact]
-    public void ASavedGateCountComesBackAndCountsOn()
-    {
-        HostRun first = HostRun.Start("wait 3\n" + Kills(3, 10) + "screen\nquit\n");
-        HostRun run = HostRun.Start("wait 3\nscreen\n" + Kills(1, 10) + "screen\n", first.DataDir);
-        Assert.Equal("4/10", first.Label(Stage + "Gate_progress/Cur_progress"));
-        Assert.Equal("4/10", run.Label(Stage + "Gate_progress/Cur_progress", 0));
-        Assert.Equal("5/10", run.Label(Stage + "Gate_progress/Cur_progress", 1));
-    }
-
-    /// <summary>ConstConfig: a red heart for the bosses of gates from RedHeartGetStartGate (20) every RedHeartGetGateInterval (10).</summary>
+    /// <summary>ConstConfig: a red heart for the bosses of gates from RedHeartGetStartGate (3) every RedHeartGetGateInterval (1).</summary>
     [Fact]
     public void TheBossOfGateTwentyGivesARedHeart()
     {

@@ -236,7 +236,10 @@ public class HeroTests
             + "click firstCost/icon1/Button\nclick firstCost/cost1/Buy\n" + Paid
             + "click firstCost/icon2/Button\nclick firstCost/cost2/Buy\n" + Paid
             + OpenWeapons + "click NGUI_Weapon(Clone)/All_weapon/W02\nscreen\n" + Click + "2\nscreen\n");
-        Assert.DoesNotContain("Exception", run.Err);
+        // The third offer's grants end in the code's one look at icons[3], past the three icons.
+        string[] errors = run.Err.Split("\nException: ");
+        Assert.Equal(2, errors.Length);
+        Assert.StartsWith("System.IndexOutOfRangeException", errors[1]);
         for (int i = 0; i < 30; i++)
         {
             string slot = Weapon + "All_weapon/W" + i.ToString("00") + "/";

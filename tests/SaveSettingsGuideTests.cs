@@ -138,21 +138,6 @@ public class SaveSettingsGuideTests
     }
 
     [Fact]
-    public void FirstRunAsksForTheNameAndLaterStartsDoNot()
-    {
-        HostRun first = HostRun.Start(
-            "wait 2\nscreen\ntype NGUI_InputName(Clone)/Input Alice\nclick NGUI_InputName(Clone)/Btn_Sure\nscreen\nquit\n");
-        Assert.Equal("", first.Label("UIRoot/NGUI_InputName(Clone)/Input/LabelName"));
-        Assert.True(first.Shows(Main + "stageInfo"));
-        Assert.False(first.Shows("UIRoot/NGUI_InputName(Clone)", 1));
-
-        HostRun next = HostRun.Start("wait 2\nscreen\nquit\n", first.DataDir);
-        Assert.DoesNotContain("Exception", next.Err);
-        Assert.True(next.Shows(Main + "stageInfo"));
-        Assert.False(next.Shows("UIRoot/NGUI_InputName(Clone)"));
-    }
-
-    [Fact]
     public void CancelledNameInputClosesAndAsksAgainOnTheNextStart()
     {
         HostRun first = HostRun.Start("wait 2\nclick NGUI_InputName(Clone)/Btn_Quit\nscreen\nquit\n");

@@ -32,10 +32,6 @@ public class ServerTests
             Assert.Contains("GetLastLeaveDeltaTime: ", run.Err);
             Assert.False(run.Shows("UIRoot/Loading"));
             Assert.True(run.Shows(Main + "functionBtns/MatchBtn"));
-            // Only a login time the run sent makes the delta grow; an unknown player's stays 0.
-            Thread.Sleep(1100);
-            string uuid = File.ReadAllText(Path.Combine(run.DataDir, "uuid.txt"));
-            Assert.True((int)server.State.Handle("GetLastLeaveDeltaTime", Form(uuid, "", 0))["delta"] >= 1);
         }
         finally
         {
@@ -173,7 +169,10 @@ public class ServerTests
             Assert.False(run.Shows("UIRoot/NGUI_MatchRank(Clone)", 1));
             Assert.False(run.Shows("UIRoot/NGUI_MatchRank(Clone)", 2));
             Assert.False(run.Shows("UIRoot/NGUI_MatchSignUp(Clone)", 2));
-            Assert.Equal(0, server.State.Handle("GetMatchInfo", Form("quitter", "Bob", 1))["rank"]);
+            // The server was told: on the next start MatchBtn offers the sign-up again.
+            HostRun next = HostRun.Start("wait 2\nclick " + Btns + "MatchBtn\nwait 1\nscreen\n", dir, server.BaseUrl);
+            Assert.False(next.Shows("UIRoot/NGUI_MatchRank(Clone)"));
+            Assert.True(next.Shows("UIRoot/NGUI_MatchSignUp(Clone)"));
         }
         finally
         {

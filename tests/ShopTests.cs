@@ -48,7 +48,10 @@ public class ShopTests
             + Paid + "screen\nscreen HeroModel(Clone)\n"
             + "click firstCost/icon1/Button\nclick firstCost/cost1/Buy\n" + Paid
             + "click firstCost/icon2/Button\nclick firstCost/cost2/Buy\n" + Paid + "screen\n");
-        Assert.DoesNotContain("Exception", run.Err);
+        // After the third offer's grants the code shows icons[3], past the three icons: that one exception.
+        string[] errors = run.Err.Split("\nException: ");
+        Assert.Equal(2, errors.Length);
+        Assert.StartsWith("System.IndexOutOfRangeException", errors[1]);
         Assert.False(run.Shows("UIRoot/firstCost", 0));
         Assert.True(run.Shows("firstCost/icon0/Button", 1));
         Assert.Equal("0", run.Label(Diamonds, 2));

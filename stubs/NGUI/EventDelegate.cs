@@ -17,12 +17,6 @@ public class EventDelegate
         mCallback = call;
     }
 
-    /// <summary>True when a callback is set.</summary>
-    public bool isValid
-    {
-        get { return mCallback != null; }
-    }
-
     /// <summary>Runs the callback; false when there is none.</summary>
     public bool Execute()
     {

@@ -146,17 +146,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out s) ? s : defaultValue;
 		}
 
-		public static void SetString(string key, string value)
-		{
-			Values[key] = value ?? "";
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
 	}
 
 	public static class Screen
@@ -192,16 +181,6 @@ namespace UnityEngine
 		public static void Log(object message)
 		{
 			Console.Error.WriteLine("Log: " + (message == null ? "Null" : message.ToString()));
-		}
-
-		public static void LogWarning(object message)
-		{
-			Console.Error.WriteLine("Warning: " + (message == null ? "Null" : message.ToString()));
-		}
-
-		public static void LogError(object message)
-		{
-			Console.Error.WriteLine("Error: " + (message == null ? "Null" : message.ToString()));
 		}
 	}
 }

@@ -178,18 +178,11 @@ namespace UnityEngine
 		internal static readonly Vector3 Gravity = new Vector3(0f, -981f, 0f);
 		private Vector3 m_Velocity;
 		private Vector3 m_Force;
-		private bool m_UseGravity = true;
 
 		public Vector3 velocity
 		{
 			get { return m_Velocity; }
 			set { m_Velocity = value; }
-		}
-
-		public bool useGravity
-		{
-			get { return m_UseGravity; }
-			set { m_UseGravity = value; }
 		}
 
 		public void AddForce(Vector3 force)
@@ -199,9 +192,7 @@ namespace UnityEngine
 
 		internal void Step(float dt)
 		{
-			Vector3 accel = m_Force;
-			if (m_UseGravity)
-				accel = accel + Gravity;
+			Vector3 accel = m_Force + Gravity;
 			m_Force = Vector3.zero;
 			m_Velocity = m_Velocity + accel * dt;
 			Transform t = transform;

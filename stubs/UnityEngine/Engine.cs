@@ -592,10 +592,5 @@ namespace UnityEngine
 		{
 			get { return (float)Engine.s_RealTime; }
 		}
-
-		public static int frameCount
-		{
-			get { return Engine.s_FrameCount; }
-		}
 	}
 }

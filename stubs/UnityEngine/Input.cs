@@ -30,11 +30,6 @@ namespace UnityEngine
 			internal set { s_MousePosition = value; }
 		}
 
-		public static int touchCount
-		{
-			get { return s_Touches.Count; }
-		}
-
 		// Throws when there is no touch with that index, as Unity does.
 		public static Touch GetTouch(int index)
 		{
@@ -50,11 +45,6 @@ namespace UnityEngine
 			Touch t = new Touch();
 			t.position = position;
 			s_Touches.Add(t);
-		}
-
-		internal static void ClearTouches()
-		{
-			s_Touches.Clear();
 		}
 
 		// True during the frame after Engine.PressKey(key).

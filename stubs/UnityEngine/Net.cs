@@ -115,9 +115,5 @@ namespace UnityEngine
 		{
 			get { return null; }
 		}
-
-		public void Unload(bool unloadAllLoadedObjects)
-		{
-		}
 	}
 }
