@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Globalization;
 using W3b.Sine;
 
@@ -87,13 +86,10 @@ public static class Const
     }
 
     /// <summary>
-    /// Raw text of the row; a missing row throws with the key, since no caller can go on without it.
+    /// Raw text of the row.
     /// </summary>
     private static string GetValue(string key)
     {
-        ConstConfig config = BSingleton<ConstConfigMgr>.Instance.GetConfig(key);
-        if (config == null)
-            throw new KeyNotFoundException("ConstConfig has no row " + key);
-        return config.Value;
+        return BSingleton<ConstConfigMgr>.Instance.GetConfig(key).Value;
     }
 }

@@ -102,17 +102,11 @@ public static class LanguageConst
     public const string Weapon_Upgrade_Desc = "Weapon_Upgrade_Desc";
 
     /// <summary>
-    /// Simplified Chinese text of a string id; an id with no row is returned as it is.
+    /// Simplified Chinese text of a string id.
     /// </summary>
     public static string GetChinese(string key)
     {
-        LanguageConfig config = BSingleton<LanguageConfigMgr>.Instance.GetConfig(key);
-        if (config == null)
-        {
-            Log.Error("LanguageConfig has no row " + key);
-            return key;
-        }
-        return config.ChineseSimp;
+        return BSingleton<LanguageConfigMgr>.Instance.GetConfig(key).ChineseSimp;
     }
 
     /// <summary>
