@@ -237,9 +237,7 @@ public class HeroTests
             + "click firstCost/icon2/Button\nclick firstCost/cost2/Buy\n" + Paid
             + OpenWeapons + "click NGUI_Weapon(Clone)/All_weapon/W02\nscreen\n" + Click + "2\nscreen\n");
         // The third offer's grants end in the code's one look at icons[3], past the three icons.
-        string[] errors = run.Err.Split("\nException: ");
-        Assert.Equal(2, errors.Length);
-        Assert.StartsWith("System.IndexOutOfRangeException", errors[1]);
+        Assert.StartsWith("System.IndexOutOfRangeException", Assert.Single(run.Exceptions()));
         for (int i = 0; i < 30; i++)
         {
             string slot = Weapon + "All_weapon/W" + i.ToString("00") + "/";

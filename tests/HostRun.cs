@@ -56,6 +56,12 @@ public class HostRun
         return port;
     }
 
+    /// <summary>The exceptions the engine logged to stderr, one entry each.</summary>
+    public string[] Exceptions()
+    {
+        return Err.Split("\nException: ")[1..];
+    }
+
     /// <summary>The lines of the screen print that follows the n-th "> screen" command (0-based).</summary>
     public string Screen(int n = 0)
     {

@@ -49,9 +49,7 @@ public class ShopTests
             + "click firstCost/icon1/Button\nclick firstCost/cost1/Buy\n" + Paid
             + "click firstCost/icon2/Button\nclick firstCost/cost2/Buy\n" + Paid + "screen\n");
         // After the third offer's grants the code shows icons[3], past the three icons: that one exception.
-        string[] errors = run.Err.Split("\nException: ");
-        Assert.Equal(2, errors.Length);
-        Assert.StartsWith("System.IndexOutOfRangeException", errors[1]);
+        Assert.StartsWith("System.IndexOutOfRangeException", Assert.Single(run.Exceptions()));
         Assert.False(run.Shows("UIRoot/firstCost", 0));
         Assert.True(run.Shows("firstCost/icon0/Button", 1));
         Assert.Equal("0", run.Label(Diamonds, 2));
