@@ -35,11 +35,11 @@ public class AnimationNGUIPath : MonoBehaviour
         endTime = Time.time + During;
 
         fScale = 100;
-        // The integer Range excludes its upper bound, so the last curve in each array is never
-        // picked; each array needs at least one entry.
-        nIndexTime = UnityEngine.Random.Range(0, AnimCurvesTime.Length - 1);
-        nIndexX = UnityEngine.Random.Range(0, AnimCurvesX.Length - 1);
-        nIndexY = UnityEngine.Random.Range(0, AnimCurvesY.Length - 1);
+        // The integer Range excludes its upper bound, so any curve of each array may be picked;
+        // each array needs at least one entry.
+        nIndexTime = UnityEngine.Random.Range(0, AnimCurvesTime.Length);
+        nIndexX = UnityEngine.Random.Range(0, AnimCurvesX.Length);
+        nIndexY = UnityEngine.Random.Range(0, AnimCurvesY.Length);
 
         startPosition = transform.localPosition;
 

@@ -29,10 +29,10 @@ public class AnimationSpritePath : MonoBehaviour {
         endTime = Time.time + EndTime;
         nextTime = Time.time + During;
 
-        // As in AnimationNGUIPath, the last curve of each array is never chosen.
-        nIndexTime = UnityEngine.Random.Range(0, AnimCurvesTime.Length - 1);
-        nIndexX = UnityEngine.Random.Range(0, AnimCurvesX.Length - 1);
-        nIndexY = UnityEngine.Random.Range(0, AnimCurvesY.Length - 1);
+        // As in AnimationNGUIPath, any curve of each array may be chosen.
+        nIndexTime = UnityEngine.Random.Range(0, AnimCurvesTime.Length);
+        nIndexX = UnityEngine.Random.Range(0, AnimCurvesX.Length);
+        nIndexY = UnityEngine.Random.Range(0, AnimCurvesY.Length);
 
     }
 	

@@ -200,8 +200,11 @@ public class BackGroundClick : MonoBehaviour {
 			Vector2 pp = Input.mousePosition;
 			pos = UICamera.currentCamera.ScreenToWorldPoint(pp);
 			//屏幕上的
-			Vector2 p = Input.GetTouch(0).position;
-			pos = UICamera.currentCamera.ScreenToWorldPoint( new Vector3(p.x, p.y, 0));
+			if (Input.touchCount > 0)
+			{
+				Vector2 p = Input.GetTouch(0).position;
+				pos = UICamera.currentCamera.ScreenToWorldPoint( new Vector3(p.x, p.y, 0));
+			}
 
 			BSingleton<PlayerData>.Instance.Ngui_Effect.AddOnceEffect(EffectType.TapEffect,pos,true);
 		}

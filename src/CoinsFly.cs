@@ -58,8 +58,7 @@ public class CoinsFly : MonoBehaviour {
 		
 		UIEventListener.VoidDelegate dd = (GameObject o) =>
 		{
-			// Cancelling the pending Invoke keeps a click from crediting gold a second time. A
-			// second click after the flight starts still calls it again.
+			// Cancelling the pending Invoke keeps a click from crediting gold a second time.
 			CancelInvoke("CoinsFlyToPlayerGold");
 			CoinsFlyToPlayerGold();
 		};
@@ -68,6 +67,7 @@ public class CoinsFly : MonoBehaviour {
 	
 	void CoinsFlyToPlayerGold()
 	{
+		UIEventListener.Get(this.gameObject).onClick = null;
 		Hashtable args = new Hashtable();
 		args.Add("easeType", iTween.EaseType.linear);
 		args.Add("time", 0.8f);
@@ -88,9 +88,8 @@ public class CoinsFly : MonoBehaviour {
 	{
 		var content = BSingleton<LoaderControlRes>.Instance.LoadByName("CoinsFlyString");
 		GameObject go = Instantiate(content) as GameObject;
-		go.transform.localPosition = new Vector3(transform.localPosition.x + 20, transform.localPosition.y + 30, transform.localPosition.z);
-		// The local position is set before parenting, so it is taken relative to the old parent.
 		go.transform.parent = transform.parent;
+		go.transform.localPosition = new Vector3(transform.localPosition.x + 20, transform.localPosition.y + 30, transform.localPosition.z);
 		go.GetComponent<UILabel>().text = BigMathTool.GetBigNumDes(gold);
 		TweenPosition tp = go.GetComponent<TweenPosition>();
 		

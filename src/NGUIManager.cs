@@ -49,6 +49,12 @@ public class NGUIManager :BSingleton<NGUIManager>
         BSingleton<NGUILoader>.Instance.LoadNGUI(nguiData,
                 (nguiCallBack)=>
                     {
+                        // Deleted while its bundle was loading: the bundle is let go, no panel made.
+                        if(!nguiDic.ContainsValue(nguiData))
+                        {
+                            BSingleton<LoaderControlWWW>.Instance.Dispose(nguiData.assetBundleData.strDataFullPath);
+                            return;
+                        }
                         nguiData.gameObject = Instantiate(nguiCallBack);
                         // Local transform values are saved and put back after reparenting, so the
                         // prefab keeps its authored position, rotation and scale under the root.
@@ -99,7 +105,8 @@ public class NGUIManager :BSingleton<NGUIManager>
             NGUIData nguiData = nguiDic[strName];
             nguiDic.Remove(strName);
             UnityEngine.Object.Destroy(nguiData.gameObject);
-            if(BSingleton<NGUILoader>.Instance.AssetType == PrefabLoadType.ASSETBUNDE)
+            // A bundle still loading has no data yet; its load callback drops it.
+            if(BSingleton<NGUILoader>.Instance.AssetType == PrefabLoadType.ASSETBUNDE && nguiData.assetBundleData != null)
             {
                 // In bundle mode the loaded bundle is disposed by its full path along with the
                 // panel.
@@ -120,7 +127,11 @@ public class NGUIManager :BSingleton<NGUIManager>
                     strCurent = strName;
 			}
 			NGUIData nguiData = nguiDic[strName];
-			nguiData.gameObject.SetActive(b);
+			// A panel whose bundle is still loading has no object yet.
+			if(nguiData.gameObject != null)
+			{
+			     nguiData.gameObject.SetActive(b);
+			}
     }
     /// <summary>
     /// Returns null when no panel with that name is registered.

@@ -53,9 +53,6 @@ public class NGUI_Achievement : NGUI_Base
 
 		private void Update ()
 		{
-				// Cleared every frame, so only updates made before the first Update, and the ones
-				// in the close handler, can reach the point object.
-				point = null;
 		}
 
 		public void UpdateDiamond (BigNum diamond)

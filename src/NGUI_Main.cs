@@ -574,6 +574,7 @@ public class NGUI_Main : NGUI_Base
         //不开放
         if (state == 0)
         {
+            Utils.GameObjectActive(MatchBtn.gameObject, false);
             Utils.GameObjectActive(MatchRewardBtn.gameObject, false);
             
         }
@@ -651,6 +652,7 @@ public class NGUI_Main : NGUI_Base
                 Destroy(heroLogic.gameObject);
             }
         }
+        heroList.RemoveAll(heroLogic => heroLogic.heroId == hero.HeroId);
     }
 
     public void HeroDie(HeroData hero)
@@ -714,6 +716,7 @@ public class NGUI_Main : NGUI_Base
         {
             Destroy(heroLogic.gameObject);
         }
+        heroList = new List<HeroLogic>();
 
         heroIdList = new List<HeroData>();
     }
@@ -752,7 +755,7 @@ public class NGUI_Main : NGUI_Base
         }
         for (int i = 0; i < num; i++)
         {
-            GameObject CoinObject = Instantiate(goldObject) as GameObject;
+            GameObject CoinObject = Instantiate(Item) as GameObject;
             CoinObject.transform.parent = coinsParent.transform;
             CoinObject.GetComponent<CoinDrop>().gold = gold; 
             CoinObject.GetComponent<CoinDrop>().type = dropNumType;
@@ -805,7 +808,7 @@ public class NGUI_Main : NGUI_Base
         {
             diamondObject = LoaderControlRes.Instance.LoadByName("Diamond");
         }
-        AddAwardObject(DropType.Diamond, diamond, goldObject, type);
+        AddAwardObject(DropType.Diamond, diamond, diamondObject, type);
     }
 
     /// <summary>

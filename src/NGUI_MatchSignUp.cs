@@ -37,19 +37,15 @@ public class NGUI_MatchSignUp : NGUI_Base
 		};
 		UIEventListener.Get(base.transform.FindChild("Reward/StartBtn").gameObject).onClick = delegate(GameObject o)
 		{
-			// The start button only acts for players with no prestige yet. Below level 600 it
-			// shows the tip screen, and at 600 or above it shows the reset screen; otherwise a
-			// click does nothing.
-			if (BSingleton<PlayerAchievement>.Instance.StatisticsData.PrestigeCount == 0L)
+			// A player with no prestige yet below level 600 gets the tip screen; everyone else
+			// gets the reset screen, whose prestige signs up.
+			if (BSingleton<PlayerAchievement>.Instance.StatisticsData.PrestigeCount == 0L && BSingleton<PlayerData>.Instance.PlayerLevel < 600u)
 			{
-				if (BSingleton<PlayerData>.Instance.PlayerLevel < 600u)
-				{
-					BSingleton<NGUIManager>.Instance.Add<NGUI_StarMatchTip>("NGUI_StarMatchTip");
-				}
-				else
-				{
-					BSingleton<NGUIManager>.Instance.Add<NGUI_PlayerResetting>("NGUI_PlayerResetting");
-				}
+				BSingleton<NGUIManager>.Instance.Add<NGUI_StarMatchTip>("NGUI_StarMatchTip");
+			}
+			else
+			{
+				BSingleton<NGUIManager>.Instance.Add<NGUI_PlayerResetting>("NGUI_PlayerResetting");
 			}
 		};
 		this.InitReward();

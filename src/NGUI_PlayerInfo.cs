@@ -144,8 +144,8 @@ public class NGUI_PlayerInfo : NGUI_Base
 
             item.transform.FindChild("NameTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(config.ArtifactName);
             item.transform.FindChild("LevelTxt").GetComponent<UILabel>().text = LanguageConst.Lv + data.ArtifactLevel;
-            // The sign is chosen here because ToPercent is given the value itself.
-            item.transform.FindChild("EffectTxt").GetComponent<UILabel>().text = (data.EffectAdd >= 0f ? "+" : "-") + Utils.ToPercent((BigNum)data.EffectAdd) + LanguageConst.GetChinese(config.ArtifactEffect);
+            // Only the plus sign is added here; ToPercent keeps a negative value's minus.
+            item.transform.FindChild("EffectTxt").GetComponent<UILabel>().text = (data.EffectAdd >= 0f ? "+" : "") + Utils.ToPercent((BigNum)data.EffectAdd) + LanguageConst.GetChinese(config.ArtifactEffect);
             item.transform.FindChild("DamageAddTxt").GetComponent<UILabel>().text = "+" + Utils.ToPercent(data.DamageAdd) + LanguageConst.GetChinese(LanguageConst.ARTIFACT_EFFECT_DAMAGE); ;
             item.transform.FindChild("Icon").GetComponent<UITexture>().mainTexture = BSingleton<LoaderControlRes>.Instance.ArtifactIconLoadByName(config.ArtifactId.ToString());
             item.transform.FindChild("Button/CostTxt").GetComponent<UILabel>().text = BigMathTool.GetBigNumDes(data.LevelUpCost);

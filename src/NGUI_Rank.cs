@@ -72,9 +72,14 @@ public class NGUI_Rank : MonoBehaviour
 		private void GetRankInfo()
 		{
 			// The callback passes the total page count, the player's own entry and this page's
-			// rows.
+			// rows; a reply for a page left since is dropped.
+			int page = NowPage;
 			BSingleton<Php_RankList>.Instance.GetRankList(NowPage,10,delegate(int i, LitJson.JsonData data , List<Php_RankList.RankData> rankdata)
 			{
+				if(page != NowPage)
+				{
+					return;
+				}
 				int rank = (int) data["rank"];
 				string icon = (string) data["icon"];
 				string stage = (string) data["f_stage"];

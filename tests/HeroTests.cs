@@ -221,6 +221,20 @@ public class HeroTests
         Assert.Equal("Aric the Squire", run.Label("UIRoot/NGUI_HeroSkillInfo(Clone)/HeroNameTxt", 4));
     }
 
+    /// <summary>A prestige removes the hero models; a revive that comes due after it finds none.</summary>
+    [Fact]
+    public void AReviveDueAfterAPrestigeFindsNoRemovedHero()
+    {
+        string dir = SavedAtGateThree("f_level", "100");
+        HostRun.Start("wait 3\n" + HeroTab + Click + "0/Button\nquit\n", dir);
+        HostRun.EditSave(dir, "t_HeroData", "ReliveTime", "3");
+        HostRun run = HostRun.Start("wait 1\nclick NGUI_PlayerInfo(Clone)/Tab/PlayerBtn\n"
+            + "click NGUI_PlayerInfo(Clone)/Window/PlayerList/Scroll View/Grid/Item7/Button\n"
+            + "click NGUI_PlayerResetting(Clone)/SureBtn\nwait 4\nscreen Hero\n", dir);
+        Assert.DoesNotContain("Exception", run.Err);
+        Assert.DoesNotContain("\nHero/", run.Screen());
+    }
+
     /// <summary>
     /// The weapon grid holds a slot per weapon; a slot selects its weapon. Weapon levels come from
     /// HeroWeaponUpgrade (a match reward, or the third first purchase, used here, paid by the test).

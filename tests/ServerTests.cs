@@ -167,12 +167,17 @@ public class ServerTests
             Assert.DoesNotContain("Exception", run.Err);
             Assert.True(run.Shows("NGUI_MatchRank(Clone)/MakeSure/Sure", 0));
             Assert.False(run.Shows("UIRoot/NGUI_MatchRank(Clone)", 1));
+            Assert.False(run.Shows(Main + "functionBtns/MatchBtn", 1));
             Assert.False(run.Shows("UIRoot/NGUI_MatchRank(Clone)", 2));
             Assert.False(run.Shows("UIRoot/NGUI_MatchSignUp(Clone)", 2));
-            // The server was told: on the next start MatchBtn offers the sign-up again.
-            HostRun next = HostRun.Start("wait 2\nclick " + Btns + "MatchBtn\nwait 1\nscreen\n", dir, server.BaseUrl);
+            // The server was told: on the next start MatchBtn offers the sign-up again, and to a
+            // player who prestiged before, below level 600, StartBtn offers the prestige.
+            HostRun.EditSave(dir, "t_StatisticsData", "PrestigeCount", "1");
+            HostRun next = HostRun.Start("wait 2\nclick " + Btns + "MatchBtn\nwait 1\nscreen\n"
+                + "click NGUI_MatchSignUp(Clone)/Reward/StartBtn\nscreen\n", dir, server.BaseUrl);
             Assert.False(next.Shows("UIRoot/NGUI_MatchRank(Clone)"));
             Assert.True(next.Shows("UIRoot/NGUI_MatchSignUp(Clone)"));
+            Assert.True(next.Shows("UIRoot/NGUI_PlayerResetting(Clone)", 1));
         }
         finally
         {

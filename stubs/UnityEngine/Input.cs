@@ -30,6 +30,11 @@ namespace UnityEngine
 			internal set { s_MousePosition = value; }
 		}
 
+		public static int touchCount
+		{
+			get { return s_Touches.Count; }
+		}
+
 		// Throws when there is no touch with that index, as Unity does.
 		public static Touch GetTouch(int index)
 		{
