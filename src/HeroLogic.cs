@@ -65,18 +65,18 @@ public class HeroLogic : MonoBehaviour {
 		}
 		HeroData data = BSingleton<PlayerHero>.Instance.GetHeroDataById(heroId);	
 		
-		// The interval is the attack speed or the speed bonus, whichever is smaller, divided by
-		// CostMultiplier and rounded to two decimals. For example, speed 2, bonus 3 and t 1.5 give
-		// 2 / 1.5, or 1.33 seconds.
+		// A speed bonus above CostMultiplier divides the attack interval, otherwise the interval is
+		// the attack speed divided by CostMultiplier; rounded to two decimals. For example, speed
+		// 2, bonus 3 and t 1.5 give 2 / 3, or 0.67 seconds.
 		float t = float.Parse(config.CostMultiplier);
 		float time;
 		if(data.HeroAttackSpeedAdd >t)
 		{
-			time = float.Parse(Utils.KeepDot2(config.AttackSpeed / t));
+			time = float.Parse(Utils.KeepDot2(config.AttackSpeed / data.HeroAttackSpeedAdd));
 		}
 		else
 		{
-			time= float.Parse(Utils.KeepDot2(data.HeroAttackSpeedAdd / t));
+			time= float.Parse(Utils.KeepDot2(config.AttackSpeed / t));
 		}
 		// The old repeating timer is cancelled before starting the new one, so two attack timers
 		// never run at once.

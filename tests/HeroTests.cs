@@ -222,6 +222,22 @@ public class HeroTests
     }
 
     /// <summary>
+    /// War Cry (player level 30) is bought and used at gate 8 with hero 1 (5 a hit, every second)
+    /// hired: hits of 7 (x1.5) come every 0.67 s while it runs, so 3 s take the swing under way
+    /// at the click and four more (one a second would give two more).
+    /// </summary>
+    [Fact]
+    public void WarCryMakesTheHeroesHitFaster()
+    {
+        string dir = SavedAtGateThree("f_level", "30", "f_coin", "1E+6", "f_stageid", "8");
+        HostRun run = HostRun.Start("wait 3\n" + HeroTab + Click + "0/Button\nclick NGUI_PlayerInfo(Clone)/Tab/PlayerBtn\n"
+            + "click NGUI_PlayerInfo(Clone)/Window/PlayerList/Scroll View/Grid/Item3/Button\nwait 1\n"
+            + "click NGUI_Main(Clone)/playerInfo/Grid/Skill2\nscreen " + MonsterHp + "\nwait 3\nscreen " + MonsterHp + "\n", dir);
+        Assert.DoesNotContain("Exception", run.Err);
+        Assert.Equal(5 * 7, int.Parse(run.Label(MonsterHp, 0)) - int.Parse(run.Label(MonsterHp, 1)));
+    }
+
+    /// <summary>
     /// The weapon grid holds a slot per weapon; a slot selects its weapon. Weapon levels come from
     /// HeroWeaponUpgrade (a match reward, or the third first purchase, used here, paid by the test).
     /// </summary>
