@@ -31,8 +31,8 @@ public class OfflineTime : BSingleton<OfflineTime> {
 		
 		if(BSingleton<NetStateCheck>.Instance.bHasInterNet)
 		{
-			// The local offline counter is cleared once the server delta has been read, because
-			// the server value supersedes it.
+			// The local offline counter is cleared when online, because the server delta supersedes
+			// it.
 			PlayerPrefs.SetFloat(singlePlayKey , 0f);
 			GetLastLeaveDeltaTime(t=>
 			                      {
@@ -45,8 +45,8 @@ public class OfflineTime : BSingleton<OfflineTime> {
 				{
 					OfflineComplete();
 				}
-				// The network listeners are registered only after the callback, so if the request
-				// returns no data, neither they nor OfflineComplete run.
+				// The network listeners are registered after the callback, which a request that
+				// returns no data also reaches, with a delta of 0.
 				BSingleton<NetStateCheck>.Instance.AddHasInternetAction(HasInternet);
 				BSingleton<NetStateCheck>.Instance.AddNoInternetAction(NoInternet);
 			});
@@ -119,6 +119,7 @@ public class OfflineTime : BSingleton<OfflineTime> {
 		{
 			if(null == dat.phpData)
 			{
+				callBack(0);
 				return;
 			}
 			Log.Debug("GetLastLeaveDeltaTime: " + dat.phpData.ToString());

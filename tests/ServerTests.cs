@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>
@@ -36,6 +38,38 @@ public class ServerTests
         finally
         {
             server.Stop();
+        }
+    }
+
+    /// <summary>A server that answers the connectivity check but fails every act.</summary>
+    [Fact]
+    public void StartGoesOnWhenTheLeaveDeltaRequestFails()
+    {
+        HttpListener server = new HttpListener();
+        string url = "http://127.0.0.1:" + HostRun.FreePort() + "/";
+        server.Prefixes.Add(url);
+        server.Start();
+        Task.Run(() =>
+        {
+            while (server.IsListening)
+            {
+                HttpListenerContext c = server.GetContext();
+                c.Response.StatusCode = c.Request.Url.Query.Length == 0 ? 200 : 500;
+                c.Response.Close();
+            }
+        });
+        try
+        {
+            HostRun run = HostRun.Start("wait 8\nscreen\n", null, url);
+            Assert.Contains("GetLastLeaveDeltaTime failed", run.Err);
+            Assert.False(run.Shows("UIRoot/Loading"));
+            Assert.Equal("1", run.Label(Main + "stageInfo/CurGateTxt"));
+            // The network listeners run: the login time is sent on the next check.
+            Assert.Contains("UpdateLastLoginTime failed", run.Err);
+        }
+        finally
+        {
+            server.Close();
         }
     }
 
