@@ -187,9 +187,9 @@ public class PlayerArtifact : BSingleton<PlayerArtifact> {
         }
 		int index = GetArtifactRankById(artifactData.ArtifactId);
 		ArtifactUnlockConfig unlockConfig = BSingleton<ArtifactUnlockConfigMgr>.Instance.GetConfig((uint)index);
-		// The sum can exceed float range, so it goes through BigMathTool's two-decimal string form
-		// before parsing.
-		float totalCost = float.Parse(BigMathTool.GetPointValue(unlockConfig.Cost + artifactData.TotalCost, 2));
+		// TotalCost already holds the unlock price. It can exceed float range, so it goes through
+		// BigMathTool's two-decimal string form before parsing.
+		float totalCost = float.Parse(BigMathTool.GetPointValue(artifactData.TotalCost, 2));
 		float log = Mathf.Log10(totalCost);
 		diamond = (int)Mathf.Pow(Const.GetConstf(Const.ArtifactExchange_Multiple), log) + 35;
 		return diamond;

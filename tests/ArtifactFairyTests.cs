@@ -79,6 +79,19 @@ public class ArtifactFairyTests
         Assert.Equal("4", run.Label(Dia + "NumTxt", 6));
     }
 
+    /// <summary>A saved game with 10 relics buys three artifacts; the third cost 6 relics.</summary>
+    [Fact]
+    public void SalvagePriceFollowsTheRelicsSpentOnTheArtifact()
+    {
+        string dir = HostRun.EditSave(HostRun.Start("wait 3\nquit\n").DataDir, "t_PlayerInfo", "f_redHeart", "10");
+        HostRun run = HostRun.Start("wait 3\nclick " + Info + "Tab/ArtifactBtn\nrepeat 3 click " + Art + Row + "ArtifactBuyItem\n"
+            + "click " + Art + Row + "Item2\nscreen NGUI_ArtifactItemInfo(Clone)\n", dir);
+        Assert.DoesNotContain("Exception", run.Err);
+        Assert.Equal("Returns 6 relics", run.Label("NGUI_ArtifactItemInfo(Clone)/SureBtn/RedHeartTxt"));
+        // 2 ^ log10(6) + 35, the 6 counted once.
+        Assert.EndsWith("36", run.Label("NGUI_ArtifactItemInfo(Clone)/SureBtn/CostTxt"));
+    }
+
     [Fact]
     public void DiamondPerksPayGoldHalveTheMonsterAndTimedPerksEndThenCoolDown()
     {
