@@ -495,14 +495,17 @@ public class PlayerHero : BSingleton<PlayerHero> {
   public void HeroWeaponUpgrade(uint weaponPoint)
   {
       List<WeaponData> list = GetCanUpgradeWeapons();
-      // Each point upgrades a random weapon by one level. The candidate list is not rebuilt inside
-      // the loop, so a weapon can be picked again after reaching WeaponMaxLevel, and an empty list
-      // gives index 0 on an empty list.
-      for (int i = 0; i < weaponPoint; i++)
+      // Each point upgrades a random weapon by one level. A weapon leaves the candidates when it
+      // reaches WeaponMaxLevel, and points left once none remain are not used.
+      for (int i = 0; i < weaponPoint && list.Count > 0; i++)
       {
           int index = UnityEngine.Random.Range(0, list.Count);
           WeaponData weaponData = list[index];
           weaponData.WeaponUpgrade(1);
+          if (weaponData.Level >= Const.GetConstInt(Const.WeaponMaxLevel))
+          {
+              list.RemoveAt(index);
+          }
       }
   }
 

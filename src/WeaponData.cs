@@ -40,14 +40,14 @@ public class WeaponData
     }
 
     /// <summary>
-    /// Adds the levels, then adds BaseAdd once whatever the number of levels, then tells PlayerHero
-    /// to refresh.
+    /// Adds the levels (up to WeaponMaxLevel), sets the bonus to the new level times BaseAdd, then
+    /// tells PlayerHero to refresh.
     /// </summary>
     public void WeaponUpgrade(int level)
     {
         Level = Level + level;
         WeaponConfig config = WeaponConfigMgr.Instance.GetConfig(WeaponId);
-        HeroDamageAdd = HeroDamageAdd + config.BaseAdd;
+        HeroDamageAdd = Level * config.BaseAdd;
         PlayerHero.Instance.UpdateAllWeaponLevel();
     }
 

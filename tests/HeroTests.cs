@@ -246,12 +246,12 @@ public class HeroTests
     {
         const string Weapon = "UIRoot/NGUI_Weapon(Clone)/";
         const string OpenWeapons = "click NGUI_PlayerInfo(Clone)/Window/HeroList/Scroll View/Grid/WeaponItem\n";
-        HostRun run = HostRun.Start(ToGateThree + HeroGuide + HeroTab + Click + "2/Button\n" + OpenWeapons + "screen\n"
+        HostRun run = HostRun.Start(ToGateThree + HeroGuide + HeroTab + OpenWeapons + "screen\n"
             + "click NGUI_Weapon(Clone)/All_weapon/W02\nscreen\nclick NGUI_Weapon(Clone)/Quit\nscreen\n"
             + "click firstCost/icon0/Button\nclick firstCost/cost0/Buy\n" + Paid
             + "click firstCost/icon1/Button\nclick firstCost/cost1/Buy\n" + Paid
             + "click firstCost/icon2/Button\nclick firstCost/cost2/Buy\n" + Paid
-            + OpenWeapons + "click NGUI_Weapon(Clone)/All_weapon/W02\nscreen\n" + Click + "2\nscreen\n");
+            + Click + "2/Button\n" + OpenWeapons + "click NGUI_Weapon(Clone)/All_weapon/W02\nscreen\n" + Click + "2\nscreen\n");
         // The third offer's grants end in the code's one look at icons[3], past the three icons.
         Assert.StartsWith("System.IndexOutOfRangeException", Assert.Single(run.Exceptions()));
         for (int i = 0; i < 30; i++)
@@ -266,10 +266,26 @@ public class HeroTests
         Assert.Equal("Cedric the Knight", run.Label(Weapon + "One_Weapon/weapon_name", 1));
         Assert.Equal("0", run.Label(Weapon + "One_Weapon/weapon_rank", 1));
         Assert.False(run.Shows("UIRoot/NGUI_Weapon(Clone)", 2));
-        // Ten upgrades: weapon 3 (hero 3's) among them, its bonus 0.5 raising that hero's damage.
+        // Ten upgrades: weapon 3 (hero 3's) among them, its bonus 0.5 raising the damage of that
+        // hero, hired after them.
         Assert.Equal("10/30", run.Label(Weapon + "Buttom_Text/Number/CurrentNumber", 3));
         Assert.Equal("1", run.Label(Weapon + "One_Weapon/weapon_rank", 3));
         Assert.False(run.Shows(Weapon + "All_weapon/W02/mask", 3));
         Assert.Equal("DPS:84", run.Label("UIRoot/NGUI_HeroSkillInfo(Clone)/HeroDpsTxt", 4));
+    }
+
+    /// <summary>With every weapon at WeaponMaxLevel (10) the third offer's ten upgrades find none to raise.</summary>
+    [Fact]
+    public void WeaponUpgradesWithEveryWeaponAtTheMaxLevelChangeNothing()
+    {
+        string dir = HostRun.EditSave(SavedAtGateThree(), "t_WeaponData", "Level", "10");
+        HostRun run = HostRun.Start("wait 3\nclick firstCost/icon0/Button\nclick firstCost/cost0/Buy\n" + Paid
+            + "click firstCost/icon1/Button\nclick firstCost/cost1/Buy\n" + Paid
+            + "click firstCost/icon2/Button\nclick firstCost/cost2/Buy\n" + Paid + HeroTab
+            + "click NGUI_PlayerInfo(Clone)/Window/HeroList/Scroll View/Grid/WeaponItem\nscreen\n", dir);
+        // Only the icons[3] look of the third offer fails.
+        Assert.StartsWith("System.IndexOutOfRangeException", Assert.Single(run.Exceptions()));
+        Assert.Equal("30/30", run.Label("UIRoot/NGUI_Weapon(Clone)/Buttom_Text/Number/CurrentNumber"));
+        Assert.Equal("10", run.Label("UIRoot/NGUI_Weapon(Clone)/All_weapon/W00/weapon_rank"));
     }
 }
