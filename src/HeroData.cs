@@ -60,11 +60,14 @@ public class HeroData
 
     private void UpdateReliveTime()
     {
-        // ReliveTime is truncated to whole seconds, e.g. 7.6 left stores 7, while the info panel
-        // gets the float.
+        // ReliveTime is truncated to whole seconds, e.g. 7.6 left stores 7, while the info panel,
+        // once it exists, gets the float.
         float leftTime = this.tempReliveTime - this.reliveTimer.Duration;
         ReliveTime = (int)leftTime;
-        BSingleton<PlayerData>.Instance.Ngui_playerInfo.UpdateReliveTimeTxt(this.HeroId, leftTime);
+        if (BSingleton<PlayerData>.Instance.Ngui_playerInfo)
+        {
+            BSingleton<PlayerData>.Instance.Ngui_playerInfo.UpdateReliveTimeTxt(this.HeroId, leftTime);
+        }
 
         // Main UI is told to revive the hero only if it exists; the countdown stops either way.
         if (leftTime <= 0)
