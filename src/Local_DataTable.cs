@@ -309,8 +309,7 @@ public class t_HeroData : LocalBase
             heroData.StartReliveTimer();
         }
         heroData.heroSkills = Utils.StringToList(this.HeroSkills, ',');
-        // The saved base damage is restored into HeroDamage rather than into the field it was read
-        // from.
+        // The HeroDamage setter writes the base damage field that BaseHeroDamage was saved from.
         heroData.HeroDamage = BigMathTool.StringToBigNum(this.HeroDamage, false);
         heroData.IsEvolve = this.IsEvolve;
         // Run last so the unlock check sees the restored level and skill list.
