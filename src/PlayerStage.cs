@@ -531,9 +531,9 @@ public class PlayerStage : BSingleton<PlayerStage>
 
     private bool IsCritical(float rate)
     {
-        // i is between 0 and 999. With rate 0.25, any i from 0 to 250 succeeds.
+        // i is between 0 and 999. With rate 0.25, any i from 0 to 249 succeeds.
         var i = UnityEngine.Random.Range(0, 1000);
-        if (i <= rate*1000)
+        if (i < rate*1000)
         {
             return true;
         }

@@ -66,10 +66,10 @@ public class Utils
     //几率判定
     public static bool IsProbability(float rate)
     {
-        // The integer overload of Random.Range gives 0 to 999, so rate 0 still passes when 0 is
-        // drawn, and rate 1 or more always passes.
+        // The integer overload of Random.Range gives 0 to 999, so rate 0 never passes and rate 1
+        // or more always passes.
         float ran = UnityEngine.Random.Range(0, 1000); //从0-1000之间划分变量的区间，满足条件的随机数触发事件true
-        if (ran <= rate * 1000)
+        if (ran < rate * 1000)
         {
             return true;
         }

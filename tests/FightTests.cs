@@ -95,9 +95,9 @@ public class FightTests
             + "wait 1\nscreen\nwait 4\nscreen\n");
         Assert.DoesNotContain("Exception", run.Err);
         Assert.Equal("0", run.Label(Main + "playerInfo/PlayerGold/Value", 0));
-        Assert.Equal("4", run.Label(Main + "playerInfo/PlayerGold/Value", 1));
-        Assert.Equal("4", run.Label(Main + "Coins/CoinsFlyString(Clone)", 1));
-        Assert.Equal("20", run.Label(Main + "playerInfo/PlayerGold/Value", 2));
+        Assert.Equal("2", run.Label(Main + "playerInfo/PlayerGold/Value", 1));
+        Assert.Equal("2", run.Label(Main + "Coins/CoinsFlyString(Clone)", 1));
+        Assert.Equal("2", run.Label(Main + "playerInfo/PlayerGold/Value", 2));
         Assert.DoesNotContain("Coin(Clone)", run.Screen(2));
     }
 
