@@ -646,12 +646,12 @@ public class PlayerStage : BSingleton<PlayerStage>
         if (isCritical)
         {
             int _random = UnityEngine.Random.Range(Const.GetConstInt(Const.CriticalDamage_Multiple_Min), Const.GetConstInt(Const.CriticalDamage_Multiple_Max));
-            cloneDamage = BigMathTool.Flooring(BSingleton<PlayerData>.Instance.TapDamage * (BSingleton<PlayerData>.Instance.CriticalDamageAdd()+1) * _random);
+            cloneDamage = BigMathTool.Flooring(cloneDamage * (BSingleton<PlayerData>.Instance.CriticalDamageAdd()+1) * _random);
             BSingleton<PlayerAchievement>.Instance.StatisticsDataAdd(AchievementType.CriticalAttackCount, new W3b.Sine.BigNum(1));
         }
         else
         {
-            cloneDamage = BSingleton<PlayerData>.Instance.TapDamage;
+            cloneDamage = BigMathTool.Flooring(tapDamage*damageMultiple);
         }
 
         OnHited(cloneDamage * tapAdd);
