@@ -932,6 +932,7 @@ public class PlayerStage : BSingleton<PlayerStage>
         isBoss = false;
         isCanBoss = false;
         BaseMonsterHp = 0;
+        BaseMonsterGold = 0;
         GateMonsterNum = 0;
         InitGateMonster();
     }
