@@ -972,8 +972,8 @@ public class Shake : MonoBehaviour
             // The offset is flipped or kept at random every frame for ShakeTime seconds.
             // Afterwards the position goes back to the origin and the timer is reset for the next
             // shake.
-            shakeDelta_x = UnityEngine.Random.Range(-1, 1) > 0 ? shakeDelta_x : shakeDelta_x * -1;
-            shakeDelta_y = UnityEngine.Random.Range(-1, 1) > 0 ? shakeDelta_y : shakeDelta_y * -1;
+            shakeDelta_x = UnityEngine.Random.Range(-1, 1) >= 0 ? shakeDelta_x : shakeDelta_x * -1;
+            shakeDelta_y = UnityEngine.Random.Range(-1, 1) >= 0 ? shakeDelta_y : shakeDelta_y * -1;
 
             transform.position = new Vector3(shakeDelta_x, shakeDelta_y, transform.position.z);
         }
