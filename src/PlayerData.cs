@@ -564,8 +564,8 @@ public class PlayerData : BSingleton<PlayerData> {
 	public int GateAddRedHeart() {
 		float redheart = 0f;
 		int addPassGate = Const.GetConstInt(Const.RedHeartExchangeAddGate);
-		// Gates below the start gate give a negative result.
-		int level = (BSingleton<PlayerStage>.Instance.CurGate - Const.GetConstInt(Const.RedHeartExchangeStartGate)) / addPassGate;
+		// Gates below the start gate give nothing.
+		int level = Mathf.Max(0, BSingleton<PlayerStage>.Instance.CurGate - Const.GetConstInt(Const.RedHeartExchangeStartGate)) / addPassGate;
 		redheart = level * Const.GetConstf(Const.RedHeartBaseNum);
 		return Mathf.CeilToInt(redheart * (1 + RedHeartAddNum()));
 	}
