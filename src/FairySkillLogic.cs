@@ -118,8 +118,10 @@ public class FairySkillLogic : MonoBehaviour
 		
 		this.gameObject.SetActive(true);
 
-		// Called once straight away so the label shows before the first 1-second tick. The -1
-		// repeats it until it is cancelled.
+		// A countdown still running on the shared handle is cancelled first, so the call straight
+		// away shows the full time before the first 1-second tick. The -1 repeats it until it is
+		// cancelled.
+		timer.CancelAll();
 		UpdateCoolDown();
 		vp_Timer.In(1, UpdateCoolDown,-1, timer);
 	
