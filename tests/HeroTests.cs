@@ -17,7 +17,7 @@ public class HeroTests
 
     /// <summary>
     /// Taps (damage 1) to gate 3: the guide's 1000 gold at "5/10" of gate 1, and at gate 3 1000 more
-    /// and the hero tab; 2.07K gold.
+    /// and the hero tab; 2.05K gold.
     /// </summary>
     const string ToGateThree = "wait 3\nrepeat 1600 click BackGroundClick\nwait 5\n";
 
@@ -39,13 +39,13 @@ public class HeroTests
         Assert.DoesNotContain("Exception", run.Err);
         Assert.Equal("Hire", run.Label(Row + "0/Button/UnlockTxt", 0));
         Assert.Equal("50", run.Label(Row + "0/Button/CostTxt", 0));
-        Assert.Equal("2.07K", run.Label(Main + "playerInfo/PlayerGold/Value", 0));
+        Assert.Equal("2.05K", run.Label(Main + "playerInfo/PlayerGold/Value", 0));
         Assert.False(run.Shows("Hero/HeroModel(Clone)", 1));
         // Hired: level 1, its model under Hero, and its DPS counted.
         Assert.Equal("Lv.1", run.Label(Row + "0/LevelTxt", 2));
         Assert.Equal("DPS5", run.Label(Row + "0/DpsTxt", 2));
         Assert.Equal("5", run.Label(Main + "playerInfo/HeroDps_Value", 2));
-        Assert.Equal("2.02K", run.Label(Main + "playerInfo/PlayerGold/Value", 2));
+        Assert.Equal("2.00K", run.Label(Main + "playerInfo/PlayerGold/Value", 2));
         Assert.Equal("Level Up", run.Label(Row + "0/Button/UnlockTxt", 2));
         Assert.True(run.Shows("Hero/HeroModel(Clone)", 3));
         // Five quick paid level-ups show the x10 and x100 buttons with their costs.
@@ -63,8 +63,8 @@ public class HeroTests
         Assert.Equal("Sharp Blade", run.Label(Row + "0/SkillButton/AddTxt", 5));
         Assert.True(run.Shows(Row + "0/SkillGrid/Skill0/Mask", 5));
         // The skill (this hero's damage +1, scaled by 0.1) is learned, the next one shows locked.
-        Assert.Equal("717", run.Label(Main + "playerInfo/PlayerGold/Value", 5));
-        Assert.Equal("217", run.Label(Main + "playerInfo/PlayerGold/Value", 6));
+        Assert.Equal("699", run.Label(Main + "playerInfo/PlayerGold/Value", 5));
+        Assert.Equal("199", run.Label(Main + "playerInfo/PlayerGold/Value", 6));
         Assert.Equal("DPS88", run.Label(Row + "0/DpsTxt", 6));
         Assert.Equal("88", run.Label(Main + "playerInfo/HeroDps_Value", 6));
         Assert.Equal("88 Total Hero DPS", run.Label("UIRoot/NGUI_PlayerInfo(Clone)/Window/HeroList/AddTxt", 6));
@@ -137,7 +137,7 @@ public class HeroTests
         Assert.False(run.Shows(Row + "1/newhero", 2));
         Assert.False(run.Shows(Row + "2/newhero", 2));
         Assert.True(run.Shows(Tab + "HeroBtn/NewHeroMark", 2));
-        Assert.Equal("1.02K", run.Label(Main + "playerInfo/PlayerGold/Value", 3));
+        Assert.Equal("1.00K", run.Label(Main + "playerInfo/PlayerGold/Value", 3));
         Assert.False(run.Shows(Row + "0/newhero", 3));
         Assert.False(run.Shows(Tab + "HeroBtn/NewHeroMark", 3));
     }
@@ -247,11 +247,11 @@ public class HeroTests
         const string Weapon = "UIRoot/NGUI_Weapon(Clone)/";
         const string OpenWeapons = "click NGUI_PlayerInfo(Clone)/Window/HeroList/Scroll View/Grid/WeaponItem\n";
         HostRun run = HostRun.Start(ToGateThree + HeroGuide + HeroTab + OpenWeapons + "screen\n"
-            + "click NGUI_Weapon(Clone)/All_weapon/W02\nscreen\nclick NGUI_Weapon(Clone)/Quit\nscreen\n"
+            + "click NGUI_Weapon(Clone)/All_weapon/W01\nscreen\nclick NGUI_Weapon(Clone)/Quit\nscreen\n"
             + "click firstCost/icon0/Button\nclick firstCost/cost0/Buy\n" + Paid
             + "click firstCost/icon1/Button\nclick firstCost/cost1/Buy\n" + Paid
             + "click firstCost/icon2/Button\nclick firstCost/cost2/Buy\n" + Paid
-            + Click + "2/Button\n" + OpenWeapons + "click NGUI_Weapon(Clone)/All_weapon/W02\nscreen\n" + Click + "2\nscreen\n");
+            + Click + "1/Button\n" + OpenWeapons + "click NGUI_Weapon(Clone)/All_weapon/W01\nscreen\n" + Click + "1\nscreen\n");
         // The third offer's grants end in the code's one look at icons[3], past the three icons.
         Assert.StartsWith("System.IndexOutOfRangeException", Assert.Single(run.Exceptions()));
         for (int i = 0; i < 30; i++)
@@ -263,15 +263,15 @@ public class HeroTests
         Assert.Equal("0/30", run.Label(Weapon + "Buttom_Text/Number/CurrentNumber", 0));
         Assert.Equal("All hero damage +1", run.Label(Weapon + "Buttom_Text/Describe/Dps_txt", 0));
         Assert.Equal("Aric the Squire", run.Label(Weapon + "One_Weapon/weapon_name", 0));
-        Assert.Equal("Cedric the Knight", run.Label(Weapon + "One_Weapon/weapon_name", 1));
+        Assert.Equal("Bella the Archer", run.Label(Weapon + "One_Weapon/weapon_name", 1));
         Assert.Equal("0", run.Label(Weapon + "One_Weapon/weapon_rank", 1));
         Assert.False(run.Shows("UIRoot/NGUI_Weapon(Clone)", 2));
-        // Ten upgrades: weapon 3 (hero 3's) among them, its bonus 0.5 raising the damage of that
-        // hero, hired after them.
-        Assert.Equal("10/30", run.Label(Weapon + "Buttom_Text/Number/CurrentNumber", 3));
+        // Ten upgrades on nine weapons: weapon 2 (hero 2's) among them, its bonus 0.5 raising the
+        // damage of that hero, hired after them.
+        Assert.Equal("9/30", run.Label(Weapon + "Buttom_Text/Number/CurrentNumber", 3));
         Assert.Equal("1", run.Label(Weapon + "One_Weapon/weapon_rank", 3));
-        Assert.False(run.Shows(Weapon + "All_weapon/W02/mask", 3));
-        Assert.Equal("DPS:84", run.Label("UIRoot/NGUI_HeroSkillInfo(Clone)/HeroDpsTxt", 4));
+        Assert.False(run.Shows(Weapon + "All_weapon/W01/mask", 3));
+        Assert.Equal("DPS:21", run.Label("UIRoot/NGUI_HeroSkillInfo(Clone)/HeroDpsTxt", 4));
     }
 
     /// <summary>With every weapon at WeaponMaxLevel (10) the third offer's ten upgrades find none to raise.</summary>
