@@ -531,9 +531,9 @@ public class PlayerStage : BSingleton<PlayerStage>
 
     private bool IsCritical(float rate)
     {
-        // i is between 0 and 999. With rate 0.25, any i from 0 to 250 succeeds.
+        // i is between 0 and 999. With rate 0.25, any i from 0 to 249 succeeds.
         var i = UnityEngine.Random.Range(0, 1000);
-        if (i <= rate*1000)
+        if (i < rate*1000)
         {
             return true;
         }
@@ -646,12 +646,12 @@ public class PlayerStage : BSingleton<PlayerStage>
         if (isCritical)
         {
             int _random = UnityEngine.Random.Range(Const.GetConstInt(Const.CriticalDamage_Multiple_Min), Const.GetConstInt(Const.CriticalDamage_Multiple_Max));
-            cloneDamage = BigMathTool.Flooring(BSingleton<PlayerData>.Instance.TapDamage * (BSingleton<PlayerData>.Instance.CriticalDamageAdd()+1) * _random);
+            cloneDamage = BigMathTool.Flooring(cloneDamage * (BSingleton<PlayerData>.Instance.CriticalDamageAdd()+1) * _random);
             BSingleton<PlayerAchievement>.Instance.StatisticsDataAdd(AchievementType.CriticalAttackCount, new W3b.Sine.BigNum(1));
         }
         else
         {
-            cloneDamage = BSingleton<PlayerData>.Instance.TapDamage;
+            cloneDamage = BigMathTool.Flooring(tapDamage*damageMultiple);
         }
 
         OnHited(cloneDamage * tapAdd);
@@ -932,6 +932,7 @@ public class PlayerStage : BSingleton<PlayerStage>
         isBoss = false;
         isCanBoss = false;
         BaseMonsterHp = 0;
+        BaseMonsterGold = 0;
         GateMonsterNum = 0;
         InitGateMonster();
     }
@@ -971,8 +972,8 @@ public class Shake : MonoBehaviour
             // The offset is flipped or kept at random every frame for ShakeTime seconds.
             // Afterwards the position goes back to the origin and the timer is reset for the next
             // shake.
-            shakeDelta_x = UnityEngine.Random.Range(-1, 1) > 0 ? shakeDelta_x : shakeDelta_x * -1;
-            shakeDelta_y = UnityEngine.Random.Range(-1, 1) > 0 ? shakeDelta_y : shakeDelta_y * -1;
+            shakeDelta_x = UnityEngine.Random.Range(-1, 1) >= 0 ? shakeDelta_x : shakeDelta_x * -1;
+            shakeDelta_y = UnityEngine.Random.Range(-1, 1) >= 0 ? shakeDelta_y : shakeDelta_y * -1;
 
             transform.position = new Vector3(shakeDelta_x, shakeDelta_y, transform.position.z);
         }
