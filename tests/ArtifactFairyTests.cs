@@ -138,7 +138,7 @@ public class ArtifactFairyTests
         const string Fly = Main + "FairyFly/";
         string script = "wait 62\n" + Show(Fly) + "wait 12\n" + Show(Fly) + "wait 48\n" +
             "click " + Fly + "huiye(Clone)\n" + Show(Fly);
-        const int Draws = 13;
+        const int Draws = 15;
         for (int i = 0; i < Draws; i++)
         {
             if (i > 0) script += "wait 53\nclick " + Fly + "huiye(Clone)\n";
@@ -165,7 +165,7 @@ public class ArtifactFairyTests
             // Gold: the popup tells the amount, and the coins bring it.
             string goldNow = run.Label(Main + "playerInfo/PlayerGold/Value", n + 4);
             if (desc == "+20Gold")
-                gold |= int.Parse(goldNow) == int.Parse(lastGold) + 20;
+                gold = gold || int.Parse(goldNow) == int.Parse(lastGold) + 20;
             lastGold = goldNow;
             // The ad prompt closes with its button.
             ad |= run.Shows("NGUI_GGTip(Clone)", n + 1) && !run.Shows("NGUI_GGTip(Clone)", n + 2);

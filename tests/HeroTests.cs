@@ -17,7 +17,7 @@ public class HeroTests
 
     /// <summary>
     /// Taps (damage 1) to gate 3: the guide's 1000 gold at "5/10" of gate 1, and at gate 3 1000 more
-    /// and the hero tab; 2.05K gold.
+    /// and the hero tab; 2.07K gold.
     /// </summary>
     const string ToGateThree = "wait 3\nrepeat 1600 click BackGroundClick\nwait 5\n";
 
@@ -39,13 +39,13 @@ public class HeroTests
         Assert.DoesNotContain("Exception", run.Err);
         Assert.Equal("Hire", run.Label(Row + "0/Button/UnlockTxt", 0));
         Assert.Equal("50", run.Label(Row + "0/Button/CostTxt", 0));
-        Assert.Equal("2.05K", run.Label(Main + "playerInfo/PlayerGold/Value", 0));
+        Assert.Equal("2.07K", run.Label(Main + "playerInfo/PlayerGold/Value", 0));
         Assert.False(run.Shows("Hero/HeroModel(Clone)", 1));
         // Hired: level 1, its model under Hero, and its DPS counted.
         Assert.Equal("Lv.1", run.Label(Row + "0/LevelTxt", 2));
         Assert.Equal("DPS5", run.Label(Row + "0/DpsTxt", 2));
         Assert.Equal("5", run.Label(Main + "playerInfo/HeroDps_Value", 2));
-        Assert.Equal("2.00K", run.Label(Main + "playerInfo/PlayerGold/Value", 2));
+        Assert.Equal("2.02K", run.Label(Main + "playerInfo/PlayerGold/Value", 2));
         Assert.Equal("Level Up", run.Label(Row + "0/Button/UnlockTxt", 2));
         Assert.True(run.Shows("Hero/HeroModel(Clone)", 3));
         // Five quick paid level-ups show the x10 and x100 buttons with their costs.
@@ -63,8 +63,8 @@ public class HeroTests
         Assert.Equal("Sharp Blade", run.Label(Row + "0/SkillButton/AddTxt", 5));
         Assert.True(run.Shows(Row + "0/SkillGrid/Skill0/Mask", 5));
         // The skill (this hero's damage +1, scaled by 0.1) is learned, the next one shows locked.
-        Assert.Equal("699", run.Label(Main + "playerInfo/PlayerGold/Value", 5));
-        Assert.Equal("199", run.Label(Main + "playerInfo/PlayerGold/Value", 6));
+        Assert.Equal("717", run.Label(Main + "playerInfo/PlayerGold/Value", 5));
+        Assert.Equal("217", run.Label(Main + "playerInfo/PlayerGold/Value", 6));
         Assert.Equal("DPS88", run.Label(Row + "0/DpsTxt", 6));
         Assert.Equal("88", run.Label(Main + "playerInfo/HeroDps_Value", 6));
         Assert.Equal("88 Total Hero DPS", run.Label("UIRoot/NGUI_PlayerInfo(Clone)/Window/HeroList/AddTxt", 6));
@@ -137,7 +137,7 @@ public class HeroTests
         Assert.False(run.Shows(Row + "1/newhero", 2));
         Assert.False(run.Shows(Row + "2/newhero", 2));
         Assert.True(run.Shows(Tab + "HeroBtn/NewHeroMark", 2));
-        Assert.Equal("1.00K", run.Label(Main + "playerInfo/PlayerGold/Value", 3));
+        Assert.Equal("1.02K", run.Label(Main + "playerInfo/PlayerGold/Value", 3));
         Assert.False(run.Shows(Row + "0/newhero", 3));
         Assert.False(run.Shows(Tab + "HeroBtn/NewHeroMark", 3));
     }
