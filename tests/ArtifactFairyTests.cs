@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Issue 8: artifacts (J15), diamond perks (J16), the fairy (J19) and achievements (J20), driven
+/// Artifacts, diamond perks, the fairy and achievements, driven
 /// through the host as a player does. Relics come from bosses from gate 3 on, diamonds from
 /// achievements.
 /// </summary>

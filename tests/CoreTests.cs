@@ -3,7 +3,7 @@ using W3b.Sine;
 using Xunit;
 
 /// <summary>
-/// Issue 2, in this process: the 15 tables load through CfgMgr and answer the lookups the game
+/// In this process: the 15 tables load through CfgMgr and answer the lookups the game
 /// makes; BigMathTool's display forms; BigNumDataMgr's cached growth.
 /// </summary>
 public class CoreTests

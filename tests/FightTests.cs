@@ -2,7 +2,7 @@ using System.IO;
 using System.Text;
 using Xunit;
 
-/// <summary>Issue 5: tap, kill, gold, next monster, boss fight, heroes attack, new-stage banner.</summary>
+/// <summary>Tap, kill, gold, next monster, boss fight, heroes attack, new-stage banner.</summary>
 public class FightTests
 {
     const string Main = "UIRoot/NGUI_Main(Clone)/";

@@ -1,8 +1,8 @@
 using Xunit;
 
 /// <summary>
-/// Issue 7: hire and level heroes, their skills and evolution (J10), the new-hero marks (J12), the
-/// hero info popup (J11), hero death and revive (J9) and the weapons panel (J23).
+/// Hire and level heroes, their skills and evolution, the new-hero marks, the hero info popup,
+/// hero death and revive and the weapons panel.
 /// </summary>
 public class HeroTests
 {

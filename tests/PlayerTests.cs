@@ -3,9 +3,8 @@ using System.Text;
 using Xunit;
 
 /// <summary>
-/// Issue 6: player level-up (J6), active skills (J7), using them (J8), player info (J13) and
-/// prestige (J14), driven through the player list of NGUI_PlayerInfo and the skill buttons of
-/// NGUI_Main.
+/// Player level-up, active skills, using them, player info and prestige, driven through the
+/// player list of NGUI_PlayerInfo and the skill buttons of NGUI_Main.
 /// </summary>
 public class PlayerTests
 {

@@ -4,7 +4,7 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// Issue 10: save and load (J26), settings (J24), name input (J25) and the guide (J28), each
+/// Save and load, settings, name input and the guide, each
 /// driven through the host; a later start is a second run on the same data folder.
 /// </summary>
 public class SaveSettingsGuideTests

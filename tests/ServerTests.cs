@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>
-/// Issue 9: the jobs that talk to the game server stand-in, started in-process on a free port.
+/// The jobs that talk to the game server stand-in, started in-process on a free port.
 /// The server measures time away by its own real clock, so the offline gold and the match end
 /// are reached by real waiting between two host runs (ServerTestsOfflineGold runs beside these).
 /// </summary>
@@ -93,7 +93,7 @@ public class ServerTests
         }
     }
 
-    /// <summary>J21, and J25's name in the leaderboard (AddNewData sent it).</summary>
+    /// <summary>The leaderboard, with the typed name in it (AddNewData sent it).</summary>
     [Fact]
     public void LeaderboardShowsMyRankAndPagesOfTenFromTheServer()
     {
@@ -220,7 +220,7 @@ public class ServerTests
     }
 }
 
-/// <summary>J18: its minutes away (paused, then quit) run beside the other server tests.</summary>
+/// <summary>Offline gold: its minutes away (paused, then quit) run beside the other server tests.</summary>
 public class ServerTestsOfflineGold
 {
     const string Main = "UIRoot/NGUI_Main(Clone)/";

@@ -1,8 +1,8 @@
 using Xunit;
 
 /// <summary>
-/// Issue 11: diamond shop rows (J17), the first-purchase offer (J29) and the FairyDiamond pay popups
-/// (J19), all through the billing stand-in, which never answers paid: only the test's own
+/// Diamond shop rows, the first-purchase offer and the FairyDiamond pay popups, all through the
+/// billing stand-in, which never answers paid: only the test's own
 /// `send firstCost PayResult` with result "0" sets a purchase paid.
 /// </summary>
 public class ShopTests

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Issue 4: the program starts to its main screen through Main.Awake on the host's scene.</summary>
+/// <summary>The program starts to its main screen through Main.Awake on the host's scene.</summary>
 public class StartTests
 {
     const string Main = "UIRoot/NGUI_Main(Clone)/";
