@@ -19,7 +19,7 @@ class ArtifactBreakConfig : ITabItem, ITabItemWith1Key<int>
 
     public int GetKey1()
     {
-        return (int)ArtifactNum;
+        return ArtifactNum;
     }
 
     public bool ReadItem(TabFile tf)

@@ -21,7 +21,7 @@ public class ArtifactData
             // Base damage plus (level-1) times a constant times base, scaled by 1 plus the
             // artifact damage bonus. Example: base 10, level 3, const 0.5, bonus 0.2 gives
             // (10+2*5)*1.2 = 24. Level 0 would wrap the uint subtraction.
-            return BigMathTool.StringToBigNum((string)(((BigNum)artifactConfig.DamageAdd + (BigNum)(long)(ArtifactLevel - 1) * ((BigNum)Const.GetConst(Const.ArtifactDamageAdd) * (BigNum)artifactConfig.DamageAdd)) * (BigNum)(1f + percent)), true);
+            return BigMathTool.StringToBigNum((string)((artifactConfig.DamageAdd + (long)(ArtifactLevel - 1) * (Const.GetConst(Const.ArtifactDamageAdd) * artifactConfig.DamageAdd)) * (1f + percent)), true);
 
         }
     }
@@ -50,7 +50,7 @@ public class ArtifactData
             ArtifactConfig artifactConfig = BSingleton<ArtifactConfigMgr>.Instance.GetConfig(ArtifactId);
             // Cost to reach the next level: CostCoEff*(level+1)^CostExpo, rounded up. Example:
             // 2*(3+1)^1.5 = 16. Computed in float before the BigNum conversion.
-            BigNum cost = BigMathTool.Ceiling((BigNum)(artifactConfig.CostCoEff * Mathf.Pow(ArtifactLevel + 1, artifactConfig.CostExpo)));
+            BigNum cost = BigMathTool.Ceiling(artifactConfig.CostCoEff * Mathf.Pow(ArtifactLevel + 1, artifactConfig.CostExpo));
             return cost;
         }
     }

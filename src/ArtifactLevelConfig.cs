@@ -16,7 +16,7 @@ class ArtifactLevelConfig : ITabItem, ITabItemWith1Key<int>
 
     public int GetKey1()
     {
-        return (int)ArtifactLevel;
+        return ArtifactLevel;
     }
 
     public bool ReadItem(TabFile tf)

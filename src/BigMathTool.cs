@@ -219,13 +219,13 @@ public class BigMathTool
     /// <returns>计算后大数</returns>
     public static BigNum PowFloor(BigNum num, int exponent, int n = 2)
     {
-        BigNum bnBase = (BigNum)1;
+        BigNum bnBase = 1;
         // Truncates to n decimals after every step, so the result can drift below the exact power.
         // Example with n = 2: 1.005 squared gives 1.00 rather than 1.010025. An exponent of 0 or
         // less returns 1.
         for (int i = 0; i < exponent; i++)
         {
-            bnBase = (BigNum)GetPointValue(num * bnBase,n);
+            bnBase = GetPointValue(num * bnBase,n);
         }
         return bnBase;
     }
@@ -244,7 +244,7 @@ public class BigMathTool
         // returns beginNum unchanged.
         for (int i = 0; i < exponent; i++)
         {
-            beginNum = (BigNum)GetPointValue(num * beginNum, n);
+            beginNum = GetPointValue(num * beginNum, n);
         }
         return beginNum;
     }

@@ -89,7 +89,7 @@ public class BigNumDataMgr
     /// <returns></returns>
     public static BigNum MathAction(string key, int compareLevel, BigNum expNum, int defaultLevel)
     {
-        return MathAction(key, (BigNum)1, compareLevel, expNum, defaultLevel);
+        return MathAction(key, 1, compareLevel, expNum, defaultLevel);
     }
 
     /// <summary>
@@ -112,13 +112,13 @@ public class BigNumDataMgr
             // isNewAddPercent runs first and so always records the percentage. It returns true
             // when the percentage is unchanged, and the cached value is reused only if the level
             // is also unchanged.
-            if(isNewAddPercent(key,(BigNum)addPercent)&& deltaLevel==0)
+            if(isNewAddPercent(key,addPercent)&& deltaLevel==0)
             {
                 return TmpDataAddMgr[key];
             }
             BigNum bigNum = MathAction(key, beginNum, compareLevel, expNum, defaultLevel);
             // Example: a curve value of 1000 with addPercent 0.15 gives floor(1000 × 1.15) = 1150.
-            bigNum = BigMathTool.Flooring(bigNum * ((BigNum)(1 + addPercent)));
+            bigNum = BigMathTool.Flooring(bigNum * (1 + addPercent));
             TmpDataAddMgr[key] = bigNum;
             return bigNum;
         }
@@ -126,7 +126,7 @@ public class BigNumDataMgr
         {
             // The first call does not record the percentage, so the next call always recomputes.
             BigNum value = MathAction(key, beginNum, compareLevel, expNum, defaultLevel);
-            value = BigMathTool.Flooring(value * ((BigNum)(1 + addPercent)));
+            value = BigMathTool.Flooring(value * (1 + addPercent));
             TmpDataAddMgr.Add(key, value);
             return value;
         }
@@ -151,13 +151,13 @@ public class BigNumDataMgr
             {
                 return TmpDataAddMgr[key];
             }
-            BigNum bigNum = BigMathTool.Flooring(baseNum * (((BigNum)1) + addPercent));
+            BigNum bigNum = BigMathTool.Flooring(baseNum * (1 + addPercent));
             TmpDataAddMgr[key] = bigNum;
             return bigNum;
         }
         else
         {
-            BigNum value = BigMathTool.Flooring(baseNum * (((BigNum)1) + addPercent));
+            BigNum value = BigMathTool.Flooring(baseNum * (1 + addPercent));
             TmpDataAddMgr.Add(key, value);
             return value;
         }
@@ -251,7 +251,7 @@ public class BigNumDataMgr
                 // it rather than from the level-scaled value.
                 BigNum baseNum = TmpDataMgr[key+ key];
                 baseNum = BigMathTool.PowFloorPonit(baseNum, expNum, deltaLevel);
-                value = BigMathTool.Flooring((BigNum)compareLevel * baseNum);
+                value = BigMathTool.Flooring(compareLevel * baseNum);
                 TmpDataMgr[key] = value;
                 TmpDataMgr[key + key] = baseNum;
                 return value;
@@ -262,7 +262,7 @@ public class BigNumDataMgr
             // The base starts at 1 and is truncated to two decimals per level. Example: expNum 1.1
             // and delta 2 give a base of 1.21, and at level 3 the value is floor(3 × 1.21) = 3.
             BigNum baseNum = BigMathTool.PowFloor(expNum, deltaLevel);
-            BigNum value = BigMathTool.Flooring((BigNum)compareLevel * baseNum);
+            BigNum value = BigMathTool.Flooring(compareLevel * baseNum);
             Log.Debug(key + "  " + compareLevel + "   " + defaultLevel);
             TmpDataMgr.Add(key, value);
             TmpDataMgr.Add(key + key, baseNum);

@@ -16,7 +16,7 @@ public class HeroAdd : MonoBehaviour
     private void Update()
     {
         PlayerHero.Instance.AllHeroPN();
-        PlayerStage.Instance.AllHeroAdd = (BigNum)100;
+        PlayerStage.Instance.AllHeroAdd = 100;
     }
 
 }

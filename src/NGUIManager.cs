@@ -61,7 +61,7 @@ public class NGUIManager :BSingleton<NGUIManager>
                         Vector3 localPos = nguiData.gameObject.transform.localPosition;
                         Vector3 localRot =  nguiData.gameObject.transform.localEulerAngles;
                         Vector3 localSca = nguiData.gameObject.transform.localScale;
-                        nguiData.gameObject.transform.parent = root.transform.transform;
+                        nguiData.gameObject.transform.parent = root.transform;
                         nguiData.gameObject.transform.localPosition = localPos;
                         nguiData.gameObject.transform.localEulerAngles = localRot;
                         nguiData.gameObject.transform.localScale = localSca;

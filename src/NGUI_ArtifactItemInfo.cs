@@ -62,12 +62,12 @@ public class NGUI_ArtifactItemInfo : MonoBehaviour {
 		Icon.mainTexture =BSingleton<LoaderControlRes>.Instance.ArtifactIconLoadByName(config.ArtifactId.ToString());
 		CurLevelTxt.text =LanguageConst.Lv+ artifactData.ArtifactLevel;
 		// The sign is "+" for values at or above 0; for negative values the prefix is "-".
-		CurEffectTxt.text = (artifactData.EffectAdd  >= 0 ?"+":"-" ) + Utils.ToPercent((BigNum)(artifactData.EffectAdd))+LanguageConst.GetChinese(config.ArtifactEffect);
+		CurEffectTxt.text = (artifactData.EffectAdd  >= 0 ?"+":"-" ) + Utils.ToPercent(artifactData.EffectAdd)+LanguageConst.GetChinese(config.ArtifactEffect);
 		CurDamageTxt.text = "+" + Utils.ToPercent(artifactData.DamageAdd) + LanguageConst.GetChinese(LanguageConst.ARTIFACT_EFFECT_DAMAGE); //damage is added by "=" not rate,so no need to to times "*"
 		NextLevelTxt.text = LanguageConst.GetChinese(LanguageConst.NEXT_LEVEL);
-		NextEffectTxt.text = (config.EffectAdd  >= 0 ?"+":"-" ) +Utils.ToPercent((BigNum)(config.EffectAdd))+LanguageConst.GetChinese(config.ArtifactEffect);
+		NextEffectTxt.text = (config.EffectAdd  >= 0 ?"+":"-" ) +Utils.ToPercent(config.EffectAdd)+LanguageConst.GetChinese(config.ArtifactEffect);
 		// The next damage is config.DamageAdd scaled by the ArtifactDamageAdd constant.
-		NextDamageTxt.text = "+"+Utils.ToPercent(Const.GetConst(Const.ArtifactDamageAdd) * (BigNum)config.DamageAdd)+LanguageConst.GetChinese(LanguageConst.ARTIFACT_EFFECT_DAMAGE);
+		NextDamageTxt.text = "+"+Utils.ToPercent(Const.GetConst(Const.ArtifactDamageAdd) * config.DamageAdd)+LanguageConst.GetChinese(LanguageConst.ARTIFACT_EFFECT_DAMAGE);
 		IntroduceTxt.text = LanguageConst.GetChinese(config.Artifact_Desc);
 		
 		// The cost is computed once when the popup is filled; the click handler reuses this value.
@@ -81,7 +81,7 @@ public class NGUI_ArtifactItemInfo : MonoBehaviour {
 			BSingleton<NGUIManager>.Instance.Delete("NGUI_ArtifactItemInfo");
 			// Salvage runs only when the diamonds cover the cost; after that the artifact panel
 			// and tap damage are refreshed.
-			if(Utils.IsEnough((BigNum)cost,BSingleton<PlayerData>.Instance.PlayerDiamond))
+			if(Utils.IsEnough(cost,BSingleton<PlayerData>.Instance.PlayerDiamond))
 			{
 				BSingleton<PlayerArtifact>.Instance.ArtifactExchange(artifactData,cost);
 				BSingleton<PlayerData>.Instance.Ngui_playerInfo.UpdateArtifactInfo();

@@ -21,12 +21,12 @@ public class NGUI_InputName : NGUI_Base
 
 
 
-			BSingleton<Php_RankList>.Instance.AddNewData(new Action<string>(		(dat) =>
+			BSingleton<Php_RankList>.Instance.AddNewData((dat) =>
 			{
 		  
 
 			  
-			}));
+			});
 
 
 			// The first-run flag is cleared only on confirm; cancelling leaves it set so the

@@ -85,7 +85,7 @@ public class NGUI_Main : NGUI_Base
     public List<HeroLogic> heroList = new List<HeroLogic>();  //已经出现的Hero上面的脚本
 
 
-    private BigNum MonyGoldLimit = (BigNum)1000;        //少于此数额所有金币滴落数量统一为统一为1
+    private BigNum MonyGoldLimit = 1000;        //少于此数额所有金币滴落数量统一为统一为1
     private Object goldObject;                        //金币Obj
     private Object diamondObject;                     //钻石Obj
     public static Object addGoldTxt_goldObject;                  //文本上升Obj
@@ -317,7 +317,7 @@ public class NGUI_Main : NGUI_Base
         // A zero gap means fewer than two taps so far. Returning here keeps the old label and
         // avoids dividing by zero.
         if (TapSpaceTime == 0) { return;}
-        curDps_Value.text = (BSingleton<PlayerHero>.Instance.HeroDps + PlayerData.Instance.TapDamage * (BigNum)(1 / TapSpaceTime)).GetBigNumDes();
+        curDps_Value.text = (BSingleton<PlayerHero>.Instance.HeroDps + PlayerData.Instance.TapDamage * (1 / TapSpaceTime)).GetBigNumDes();
     }
 
     /// <summary>
@@ -457,7 +457,7 @@ public class NGUI_Main : NGUI_Base
         }
         else
         {
-            preGateIcon.mainTexture = (Texture)null;
+            preGateIcon.mainTexture = null;
         }
 
         backGround.mainTexture = BSingleton<LoaderControlRes>.Instance.StageLoadByName(BSingleton<PlayerStage>.Instance.GetGateName(BSingleton<PlayerStage>.Instance.CurGate));
@@ -776,7 +776,7 @@ public class NGUI_Main : NGUI_Base
             AnimationNGUIPath anim = CoinObject.GetComponent<AnimationNGUIPath>();
             // Each coin credits its share only when its path animation finishes. Currency is added
             // per coin as it arrives, not up front.
-            if ((int)type == (int)DropType.Gold)
+            if (type == DropType.Gold)
             {
                 anim.finishCallBack = () =>
                 {
@@ -849,7 +849,7 @@ public class NGUI_Main : NGUI_Base
     int GoldObjectNum(BigNum totalGold, GoldDropNumType type = GoldDropNumType.None)
     {
         int num = totalGold >= MonyGoldLimit ? 5 : 1;
-        if ((int)type == (int)GoldDropNumType.None)
+        if (type == GoldDropNumType.None)
         {
             return num;
         }
@@ -899,7 +899,7 @@ public class NGUI_Main : NGUI_Base
         float time = Const.GetConstf(Const.FairyStayTime);
         Log.Debug("FairyRefresh" + time + " time:" + Time.time);
         // The fairy leaves by itself after FairyStayTime seconds unless it is tapped first.
-        vp_Timer.In(time, new vp_Timer.Callback(FailyLeave), timer);
+        vp_Timer.In(time, FailyLeave, timer);
         UIEventListener.Get(fairyGameObject).onClick = (o) =>
         {
             main.GetComponent<GuidLog>().PlayerHasPointMeDone();

@@ -105,7 +105,7 @@ public class NGUI_PlayerDiamondItem : MonoBehaviour
                      add += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType(20u);
                      // Gate 1 gives exponent 0, so the shown value is the base value times the
                      // artifact factor.
-                     string goldcritical = BigMathTool.GetBigNumDes((BigNum)skillConf.BaseValue * BigMathTool.PowFloor((BigNum)skillConf.UpgradeValue, BSingleton<PlayerStage>.Instance.CurGate - 1, 2) * (BigNum)(1 + add));
+                     string goldcritical = BigMathTool.GetBigNumDes(skillConf.BaseValue * BigMathTool.PowFloor(skillConf.UpgradeValue, BSingleton<PlayerStage>.Instance.CurGate - 1, 2) * (1 + add));
                      contentTxt.text = LanguageConst.ChangeString(LanguageConst.GetChinese(skillConf.SkillDesc), goldcritical, skillConf.CoolDownTime.ToString());
                  }
                  else

@@ -114,7 +114,7 @@ public class NGUI_PlayerInfo : NGUI_Base
         if (config != null)
         {
             artifactBuyTitle.text = LanguageConst.GetChinese(LanguageConst.BUY_ARTIFACT);
-            artifactBuyCost.text = BigMathTool.GetBigNumDes((double)config.Cost);
+            artifactBuyCost.text = BigMathTool.GetBigNumDes(config.Cost);
         }
         else
         {
@@ -145,7 +145,7 @@ public class NGUI_PlayerInfo : NGUI_Base
             item.transform.FindChild("NameTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(config.ArtifactName);
             item.transform.FindChild("LevelTxt").GetComponent<UILabel>().text = LanguageConst.Lv + data.ArtifactLevel;
             // Only the plus sign is added here; ToPercent keeps a negative value's minus.
-            item.transform.FindChild("EffectTxt").GetComponent<UILabel>().text = (data.EffectAdd >= 0f ? "+" : "") + Utils.ToPercent((BigNum)data.EffectAdd) + LanguageConst.GetChinese(config.ArtifactEffect);
+            item.transform.FindChild("EffectTxt").GetComponent<UILabel>().text = (data.EffectAdd >= 0f ? "+" : "") + Utils.ToPercent(data.EffectAdd) + LanguageConst.GetChinese(config.ArtifactEffect);
             item.transform.FindChild("DamageAddTxt").GetComponent<UILabel>().text = "+" + Utils.ToPercent(data.DamageAdd) + LanguageConst.GetChinese(LanguageConst.ARTIFACT_EFFECT_DAMAGE); ;
             item.transform.FindChild("Icon").GetComponent<UITexture>().mainTexture = BSingleton<LoaderControlRes>.Instance.ArtifactIconLoadByName(config.ArtifactId.ToString());
             item.transform.FindChild("Button/CostTxt").GetComponent<UILabel>().text = BigMathTool.GetBigNumDes(data.LevelUpCost);
@@ -215,8 +215,8 @@ public class NGUI_PlayerInfo : NGUI_Base
     private void InitDiamondItemStatic(int i, Transform item)
     {
         item.name = "Item" + i;
-        var itemComponent = ((Component)item).gameObject.AddComponent<NGUI_PlayerDiamondItem>();
-        diamondItems.Add(((Component)item).gameObject);
+        var itemComponent = item.gameObject.AddComponent<NGUI_PlayerDiamondItem>();
+        diamondItems.Add(item.gameObject);
 
         // Rows below the skill count use a diamond skill, the rest buy diamonds.
         if (i < BSingleton<PlayerFairy>.Instance.DiamondSkillList.Count)
@@ -434,7 +434,7 @@ public class NGUI_PlayerInfo : NGUI_Base
             UnlockHeroSkill(heroItem);
         };
 
-        UIEventListener.Get(((Component)item).gameObject).onClick = (GameObject o) =>
+        UIEventListener.Get(item.gameObject).onClick = (GameObject o) =>
         {
             if (IsFastHeroLevelUp)
                 return;
@@ -1033,7 +1033,7 @@ public class NGUI_PlayerInfo : NGUI_Base
         {
             levelUpClick(dat);
         };
-        UIEventListener.Get(((Component)item).gameObject).onClick = (GameObject o) =>
+        UIEventListener.Get(item.gameObject).onClick = (GameObject o) =>
         {
             if (IsFastPlayerLevelUp)
                 return;
@@ -1063,7 +1063,7 @@ public class NGUI_PlayerInfo : NGUI_Base
             {
                 // The fast-level click counting starts only above the configured level, so early
                 // player levels never open the x10/x100 buttons.
-                if ((BigNum)BSingleton<PlayerData>.Instance.PlayerLevel > Const.GetConst(Const.PlayerFastUpgradeLevel))
+                if (BSingleton<PlayerData>.Instance.PlayerLevel > Const.GetConst(Const.PlayerFastUpgradeLevel))
                 {
                     PlayerSkillStartClick(index);
                 }

@@ -589,7 +589,7 @@ public class PlayerData : BSingleton<PlayerData> {
 		if (monsterHp > allHeroDamage + jiuwei) {
             killMonsterTime = BigMathTool.Ceiling(monsterHp / (allHeroDamage + jiuwei));
 		}
-		BigNum offlineReward = BigMathTool.Flooring((BigNum)BSingleton<OfflineTime>.Instance.offlineTime * monsterGold / killMonsterTime);
+		BigNum offlineReward = BigMathTool.Flooring(BSingleton<OfflineTime>.Instance.offlineTime * monsterGold / killMonsterTime);
        
 		BSingleton<OfflineTime>.Instance.offlineTime = 0;
 		

@@ -94,7 +94,7 @@ public class PlayerMatch : BSingleton<PlayerMatch>
         totalTime = time;
         // Fires after one second and repeats with no limit (-1); the loop only stops through
         // SignUpTimeCancel or a restart.
-        vp_Timer.In(1, new vp_Timer.Callback(UpdateCountDown), -1, this.timer);
+        vp_Timer.In(1, UpdateCountDown, -1, this.timer);
     }
     void UpdateCountDown()
     {
@@ -198,7 +198,7 @@ public class PlayerMatch : BSingleton<PlayerMatch>
         {
             rewardTimer.CancelAll();
         }
-        vp_Timer.In(1, new vp_Timer.Callback(UpdateRewardTime), -1, rewardTimer);
+        vp_Timer.In(1, UpdateRewardTime, -1, rewardTimer);
     }
     void UpdateRewardTime()
     {

@@ -349,8 +349,8 @@ public class PlayerStage : BSingleton<PlayerStage>
                 BSingleton<Php_Match>.Instance.PlayerPassStage();
             }
 
-            BSingleton<Php_RankList>.Instance.AddNewData((System.Action<string>)((string dat) => { 
-                }));
+            BSingleton<Php_RankList>.Instance.AddNewData((string dat) => { 
+                });
 
         }
         else
@@ -788,18 +788,18 @@ public class PlayerStage : BSingleton<PlayerStage>
     {
         if (isGoldMonster)
         {
-            return (W3b.Sine.BigNum)BaseMonsterGold * Const.GetConst(Const.Monster_Gold_Multiple);
+            return BaseMonsterGold * Const.GetConst(Const.Monster_Gold_Multiple);
         }
         if (IsBoss)
         {
             // (gate-1)%5+1 maps gates onto 1 to 5. Gate 7 gives 2, so the multiple is 2, and gate
             // 10 gives 5, so the multiple is 10.
-            return (W3b.Sine.BigNum)BaseMonsterGold * GetBossMultiple((cur_Gate-1)%5+1);
+            return BaseMonsterGold * GetBossMultiple((cur_Gate-1)%5+1);
             
         }
         else
         {
-            return (W3b.Sine.BigNum)BaseMonsterGold;
+            return BaseMonsterGold;
         }
     }
 

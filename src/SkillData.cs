@@ -68,7 +68,7 @@ public class SkillData
             // whole number.
             if (artifactAddPercent != 0)
             {
-                cost = BigMathTool.Flooring(cost*(BigNum)(1 + artifactAddPercent));
+                cost = BigMathTool.Flooring(cost*(1 + artifactAddPercent));
             }
 
             return cost;

@@ -36,7 +36,7 @@ public class Utils
     {
         // Scales by 100 and floors before formatting, so 0.1234 is shown as "12%" with no
         // fractional part.
-        return BigMathTool.GetBigNumDes(BigMath.Floor(value * (BigNum)100)) + "%";
+        return BigMathTool.GetBigNumDes(BigMath.Floor(value * 100)) + "%";
     }
     public static string ToPercent(string str)
     {
@@ -127,7 +127,7 @@ public class Utils
         var q_pow = BigMath.Pow(q, n);
         // The closed form divides by 1 - q, so q must not be 1. Example: a=1, q=2, n=3 gives -7 /
         // -1 = 7.
-        var result = a * ((BigNum)1 - q_pow) / ((BigNum)1 - q);
+        var result = a * (1 - q_pow) / (1 - q);
         Debug.Log(result);
         return BigMathTool.Flooring(result);
     }

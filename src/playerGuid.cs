@@ -71,7 +71,7 @@ public class playerGuid : MonoBehaviour {
 	private bool getMone2= true;
 	public bool isgos = true;
 	public GameObject allSet;
-	public BigNum add = (BigNum)2;
+	public BigNum add = 2;
 
 	void Start () {
 
