@@ -106,7 +106,7 @@ public class HeroData
         get
         {
             // Attack speed bonus is effect type 104 summed from player skills and fairy skills.
-            return BSingleton<PlayerData>.Instance.GetSkillEffectByType(104u) + BSingleton<PlayerFairy>.Instance.GetSkillEffectByType(104u);
+            return BSingleton<PlayerData>.Instance.GetSkillEffectByType((uint)SkillType.HeroAttackSpeedType) + BSingleton<PlayerFairy>.Instance.GetSkillEffectByType((uint)SkillType.HeroAttackSpeedType);
         }
     }
 

@@ -56,7 +56,7 @@ public class NGUI_MatchRank : NGUI_Base
         UIEventListener.Get(base.transform.FindChild("MakeSure/Sure").gameObject).onClick = delegate(GameObject o)
         {
             BSingleton<Php_Match>.Instance.QuitMatch();
-            BSingleton<PlayerMatch>.Instance.MatchState = 0;
+            BSingleton<PlayerMatch>.Instance.MatchState = (int)MatchBtnState.Match;
             BSingleton<NGUIManager>.Instance.Delete("NGUI_MatchRank");
             BSingleton<PlayerData>.Instance.Ngui_Main.SetFairyState(true);
         };

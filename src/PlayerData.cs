@@ -145,8 +145,8 @@ public class PlayerData : BSingleton<PlayerData> {
 		float sum = 0.0f;
 		sum += BSingleton<PlayerHero>.Instance.TapDamageAdd;
         sum += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType(29);
-        sum += this.GetSkillEffectByType(105);
-        sum += BSingleton<PlayerFairy>.Instance.GetSkillEffectByType(105);
+        sum += this.GetSkillEffectByType((uint)SkillType.IncreaseTapDamageType);
+        sum += BSingleton<PlayerFairy>.Instance.GetSkillEffectByType((uint)SkillType.IncreaseTapDamageType);
         return sum;
     }
 
@@ -177,8 +177,8 @@ public class PlayerData : BSingleton<PlayerData> {
 		float rate = 0.0f;
 		rate += BSingleton<PlayerHero>.Instance.CritRateAdd;
 		rate += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType(4);
-        rate += BSingleton<PlayerData>.Instance.GetSkillEffectByType(103);
-        rate += BSingleton<PlayerFairy>.Instance.GetSkillEffectByType(103);
+        rate += BSingleton<PlayerData>.Instance.GetSkillEffectByType((uint)SkillType.CriticalChanceType);
+        rate += BSingleton<PlayerFairy>.Instance.GetSkillEffectByType((uint)SkillType.CriticalChanceType);
         float critical = initCritical + rate;
         if (critical > Const.GetConstf(Const.MaxCritical))
             critical = Const.GetConstf(Const.MaxCritical);

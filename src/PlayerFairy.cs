@@ -191,18 +191,18 @@ public class PlayerFairy : BSingleton<PlayerFairy> {
         }
         // Types 101, 104 and 102 start their effect directly and are not added to TempSkills, so
         // GetSkillEffectByType never reports them.
-        if(skillConfig.SkillType == 101)
+        if(skillConfig.SkillType == (uint)SkillType.FatalAttackType)
         {
             BSingleton<PlayerStage>.Instance.FairyFatalAttack(id);
         }
-        else if(skillConfig.SkillType == 104)
+        else if(skillConfig.SkillType == (uint)SkillType.HeroAttackSpeedType)
         {
             if (Ngui_Main)
             {
                 Ngui_Main.IsHeroSpeedUp(true);
             }
         }
-        else if (skillConfig.SkillType == 102)
+        else if (skillConfig.SkillType == (uint)SkillType.CloneAttackType)
         {
             BSingleton<PlayerData>.Instance.CloneAttack(id);
         }
@@ -210,7 +210,7 @@ public class PlayerFairy : BSingleton<PlayerFairy> {
         {
             // Type 105 changes tap damage, so tap damage is recalculated after the id is added.
             TempSkills.Add(skillConfig.SkillId);
-            if (skillConfig.SkillType == 105)
+            if (skillConfig.SkillType == (uint)SkillType.IncreaseTapDamageType)
             {
                 BSingleton<PlayerData>.Instance.UpdateTapDamage();
             }
@@ -230,18 +230,18 @@ public class PlayerFairy : BSingleton<PlayerFairy> {
     {
         TempSkills.Remove(id);
         ActiveSkillConfig skillConfig = BSingleton<ActiveSkillConfigMgr>.Instance.GetConfig(id);
-        if (skillConfig.SkillType == 104)
+        if (skillConfig.SkillType == (uint)SkillType.HeroAttackSpeedType)
         {
             if (Ngui_Main)
             {
                 Ngui_Main.IsHeroSpeedUp(false);
             }
         }
-        else if (skillConfig.SkillType == 102)
+        else if (skillConfig.SkillType == (uint)SkillType.CloneAttackType)
         {
             BSingleton<PlayerData>.Instance.StopCloneAttack();
         }
-        else if (skillConfig.SkillType == 105)
+        else if (skillConfig.SkillType == (uint)SkillType.IncreaseTapDamageType)
         {
             BSingleton<PlayerData>.Instance.UpdateTapDamage();
         }

@@ -121,7 +121,7 @@ public class SkillData
 
         switch (config.SkillType)
         {
-            case 102:
+            case (uint)SkillType.CloneAttackType:
                 if (type == AddType.Type_CoolDown)
                 {
                     addPercent += PlayerArtifact.Instance.GetArtifactEffectByType(6u); 
@@ -131,7 +131,7 @@ public class SkillData
                     addPercent += PlayerArtifact.Instance.GetArtifactEffectByType(12u);   
                 }
                 break;
-            case 103:
+            case (uint)SkillType.CriticalChanceType:
                 if (type == AddType.Type_CoolDown)
                 {
                     addPercent += PlayerArtifact.Instance.GetArtifactEffectByType(7u);  
@@ -141,7 +141,7 @@ public class SkillData
                     addPercent += PlayerArtifact.Instance.GetArtifactEffectByType(13u);   
                 }
                 break;
-            case 104:
+            case (uint)SkillType.HeroAttackSpeedType:
                 if (type == AddType.Type_CoolDown)
                 {
                     addPercent += PlayerArtifact.Instance.GetArtifactEffectByType(8u); 
@@ -151,7 +151,7 @@ public class SkillData
                     addPercent += PlayerArtifact.Instance.GetArtifactEffectByType(14u);  
                 }
                 break;
-            case 106:
+            case (uint)SkillType.MonsterGoldType:
                 if (type == AddType.Type_CoolDown)
                 {
                     addPercent += PlayerArtifact.Instance.GetArtifactEffectByType(9u); 
@@ -161,7 +161,7 @@ public class SkillData
                     addPercent += PlayerArtifact.Instance.GetArtifactEffectByType(15u);  
                 }
                 break;
-            case 105:
+            case (uint)SkillType.IncreaseTapDamageType:
                 if (type == AddType.Type_CoolDown)
                 {
                     addPercent += PlayerArtifact.Instance.GetArtifactEffectByType(10u); 
@@ -173,7 +173,7 @@ public class SkillData
                 break;
             // Type 101 has a cooldown bonus only; its duration bonus stays 0, as does every type
             // not listed.
-            case 101:
+            case (uint)SkillType.FatalAttackType:
                 if (type == AddType.Type_CoolDown)
                 {
                     addPercent += PlayerArtifact.Instance.GetArtifactEffectByType(11u);  
