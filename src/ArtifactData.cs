@@ -28,8 +28,7 @@ public class ArtifactData
 
     private float DamageAddPercent()
     {
-        float falue = BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((uint)ArtifactEffectType.EFFECT_DAMAGE_B);
-        return falue;
+        return BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((uint)ArtifactEffectType.EFFECT_DAMAGE_B);
     }
 
 
@@ -50,8 +49,7 @@ public class ArtifactData
             ArtifactConfig artifactConfig = BSingleton<ArtifactConfigMgr>.Instance.GetConfig(ArtifactId);
             // Cost to reach the next level: CostCoEff*(level+1)^CostExpo, rounded up. Example:
             // 2*(3+1)^1.5 = 16. Computed in float before the BigNum conversion.
-            BigNum cost = BigMathTool.Ceiling(artifactConfig.CostCoEff * Mathf.Pow(ArtifactLevel + 1, artifactConfig.CostExpo));
-            return cost;
+            return BigMathTool.Ceiling(artifactConfig.CostCoEff * Mathf.Pow(ArtifactLevel + 1, artifactConfig.CostExpo));
         }
     }
 

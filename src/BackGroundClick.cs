@@ -37,11 +37,9 @@ public class BackGroundClick : MonoBehaviour {
 		RandomMonsterController();
 		// The empty click handler still registers the object with UIEventListener, and taps are
 		// handled through onPress.
-		UIEventListener.VoidDelegate dg = (GameObject o)=>
+		UIEventListener.Get(this.gameObject).onClick = (GameObject o)=>
 		{
 		};
-		
-		UIEventListener.Get(this.gameObject).onClick = dg;
 		
 		UIEventListener.Get(this.gameObject).onPress = onPress;
 	}

@@ -50,7 +50,6 @@ public class CfgMgr : BSingleton<CfgMgr>
     public TextAsset CommonLoad(string strName)
     {
         // The cast gives null for a non-text asset; the null is passed on to Init unchecked.
-        TextAsset textasset = BSingleton<LoaderControlRes>.Instance.LoadByName(strConfigPath + strName) as TextAsset;
-        return textasset;
+        return BSingleton<LoaderControlRes>.Instance.LoadByName(strConfigPath + strName) as TextAsset;
     }
 }

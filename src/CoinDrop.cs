@@ -24,12 +24,11 @@ public class CoinDrop : MonoBehaviour {
 		// Both bounds are negative, so the force always pulls downward, between 1600 and 1800.
 		Forcedirection.y = UnityEngine.Random.Range(-1600f, -1800f);
 		
-		UIEventListener.VoidDelegate dg = (GameObject o)=>
+		UIEventListener.Get(transform.gameObject).onClick = (GameObject o)=>
 		{
 			fallbacktime = 0;
 			cube.GetComponent<PickUpCoin>().clickCoin(this.gameObject.transform.position);
 		};
-		UIEventListener.Get(transform.gameObject).onClick = dg;
 	}
 
 	void Update()

@@ -56,13 +56,12 @@ public class CoinsFly : MonoBehaviour {
 		// playerTime is computed but the delay is a fixed 3 seconds.
 		Invoke("CoinsFlyToPlayerGold",3);
 		
-		UIEventListener.VoidDelegate dd = (GameObject o) =>
+		UIEventListener.Get(this.gameObject).onClick = (GameObject o) =>
 		{
 			// Cancelling the pending Invoke keeps a click from crediting gold a second time.
 			CancelInvoke("CoinsFlyToPlayerGold");
 			CoinsFlyToPlayerGold();
 		};
-		UIEventListener.Get(this.gameObject).onClick = dd;
 	}
 	
 	void CoinsFlyToPlayerGold()

@@ -176,7 +176,6 @@ public class HeroData
 
     private BigNum GetHeroDamageAddByLevel(int level)
     {
-        HeroConfig config = BSingleton<HeroConfigMgr>.Instance.GetConfig(this.HeroId);
         return BigNumDataMgr.MathAction(Const.HeroDamage_Multiple + "+" + this.HeroId, HeroConfigTmpData.Get(this.HeroId).InitDPS, this.HeroLevel + level, Const.GetConst(Const.HeroDamage_Multiple), 1);
     }
 

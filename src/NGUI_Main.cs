@@ -245,7 +245,6 @@ public class NGUI_Main : NGUI_Base
         }
 
         PlayerData.Instance.UsePlayerSkill(skill.SkillId);
-        ActiveSkillConfig config = ActiveSkillConfigMgr.Instance.GetConfig(skill.SkillId);
         PlayerSkillCoolDown cd = item.GetComponent<PlayerSkillCoolDown>();
         cd.SkillId = skill.SkillId;
         Debug.Log("SkillOnClick--" + skill.SkillCoolDownTime + " _ " + skill.SkillDurationTime);
@@ -384,10 +383,9 @@ public class NGUI_Main : NGUI_Base
             }
             else
             {
-                BigNum stagemonhp = BSingleton<PlayerStage>.Instance.GetMonsterHpProgress();
                 // The progress value is formatted to two decimals and parsed back, so the slider
                 // gets a float in steps of 0.01.
-                monsterHpBar.value = float.Parse(stagemonhp.GetPointValueZero(2));
+                monsterHpBar.value = float.Parse(BSingleton<PlayerStage>.Instance.GetMonsterHpProgress().GetPointValueZero(2));
             }
         }
         catch (System.Exception error)

@@ -123,8 +123,7 @@ public class OfflineTime : BSingleton<OfflineTime> {
 				return;
 			}
 			Log.Debug("GetLastLeaveDeltaTime: " + dat.phpData.ToString());
-			int d = (int)dat.phpData["delta"];
-			callBack(d);
+			callBack((int)dat.phpData["delta"]);
 			
 		});
 	}

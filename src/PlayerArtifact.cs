@@ -185,8 +185,6 @@ public class PlayerArtifact : BSingleton<PlayerArtifact> {
         if (ArtifactList.Count == 0) {
             return diamond;
         }
-		int index = GetArtifactRankById(artifactData.ArtifactId);
-		ArtifactUnlockConfig unlockConfig = BSingleton<ArtifactUnlockConfigMgr>.Instance.GetConfig((uint)index);
 		// TotalCost already holds the unlock price. It can exceed float range, so it goes through
 		// BigMathTool's two-decimal string form before parsing.
 		float totalCost = float.Parse(BigMathTool.GetPointValue(artifactData.TotalCost, 2));

@@ -94,8 +94,7 @@ public class PlayerData : BSingleton<PlayerData> {
 	/// 刷新基础点击伤害
 	/// </summary>
 	void UpdateBaseTapDamage() {
-		int value = (int)PlayerLevel;
-		BaseTapDamage = BigNumDataMgr.MathAction_Damage (Const.PlayerDamage_Multiple, value, Const.GetConst (Const.PlayerDamage_Multiple));
+		BaseTapDamage = BigNumDataMgr.MathAction_Damage (Const.PlayerDamage_Multiple, (int)PlayerLevel, Const.GetConst (Const.PlayerDamage_Multiple));
     }
 
 	/// <summary>
@@ -131,10 +130,8 @@ public class PlayerData : BSingleton<PlayerData> {
 	/// </summary>
 	BigNum UpdateDamageAdd ()
 	{
-		int value = (int)PlayerLevel + 1;
-        BigNum nextDamage = BigNumDataMgr.MathAction_Damage(Const.PlayerDamage_Multiple + "Next", value, Const.GetConst(Const.PlayerDamage_Multiple));
-		BigNum damageAdd = nextDamage - BaseTapDamage;
-		return damageAdd;
+        BigNum nextDamage = BigNumDataMgr.MathAction_Damage(Const.PlayerDamage_Multiple + "Next", (int)PlayerLevel + 1, Const.GetConst(Const.PlayerDamage_Multiple));
+		return nextDamage - BaseTapDamage;
 	}
 
 	/// <summary>
@@ -541,8 +538,7 @@ public class PlayerData : BSingleton<PlayerData> {
 	/// </summary>
 	/// <returns>The add number.</returns>
 	float RedHeartAddNum() {
-		float addNum = BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType(22);
-		return addNum;
+		return BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType(22);
 	}
 
 	/// <summary>

@@ -366,8 +366,7 @@ public class PlayerHero : BSingleton<PlayerHero> {
         HeroData heroData = GetHeroDataById(Id);
         // Cost is ReliveTime in seconds divided by 3600, times the base cost, rounded up. With
         // 1800 seconds left and a base of 10 this gives 5.
-        int cost = Mathf.CeilToInt(heroData.ReliveTime * Const.GetConstInt(Const.HeroReliveBaseCost) / 3600f);
-        return cost;
+        return Mathf.CeilToInt(heroData.ReliveTime * Const.GetConstInt(Const.HeroReliveBaseCost) / 3600f);
     }
 
 	public float AllDamageAdd

@@ -73,8 +73,7 @@ public class PlayerSkillCoolDown : MonoBehaviour
         // cooldown gives 0.3.
         if(durationTime <= 0)
         {
-            float time1 = time / skill.SkillCoolDownTime;
-            CoolDownBar.value = float.Parse(time1.ToString("0.000"));
+            CoolDownBar.value = float.Parse((time / skill.SkillCoolDownTime).ToString("0.000"));
         }
     }
 

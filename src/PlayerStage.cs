@@ -108,8 +108,7 @@ public class PlayerStage : BSingleton<PlayerStage>
 
     private int MonsterTotalAdd()
     {
-        var add = BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)ArtifactEffect.MonsterTotalAdd);
-        return (int)add;
+        return (int)BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)ArtifactEffect.MonsterTotalAdd);
     }
 
     /// <summary>
@@ -206,8 +205,7 @@ public class PlayerStage : BSingleton<PlayerStage>
     private void InitBossTime()
     {
         float artifactMultiple = BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)ArtifactEffect.BossTimeAdd);
-        var count = Const.GetConstf(Const.BossTime) * (1 + artifactMultiple);
-        BossTime = Mathf.CeilToInt(count);
+        BossTime = Mathf.CeilToInt(Const.GetConstf(Const.BossTime) * (1 + artifactMultiple));
     }
 
     public void LeaveBoss()

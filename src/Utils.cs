@@ -84,8 +84,7 @@ public class Utils
             strList[j] = r.ToString();
             j++;
         }
-        var strResult = string.Join(separator, strList);
-        return strResult;
+        return string.Join(separator, strList);
     }
     public static List<uint> StringToList(string str, char separator)
     {
@@ -146,8 +145,7 @@ public class Utils
                 // logged, so the list may be left partly sorted.
                 try
                 {
-                    List<T> listInfo = list;
-                    listInfo.Sort(delegate (T info1, T info2)
+                    list.Sort(delegate (T info1, T info2)
                     {
                         Type t1 = info1.GetType();
                         Type t2 = info2.GetType();
