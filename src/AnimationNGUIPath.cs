@@ -52,9 +52,9 @@ public class AnimationNGUIPath : MonoBehaviour
     {
     }
 
-    public void StartMove(Transform ta)
+    public void StartMove(Transform target)
     {
-        Target = ta;
+        Target = target;
 
         enabled = true;
         endTime = Time.time + During;
@@ -89,13 +89,13 @@ public class AnimationNGUIPath : MonoBehaviour
 
         // Progress runs from 0 at the start to 1 at endTime. The time curve blends start and
         // target, and the X/Y curves add a sideways offset of up to 100 units per curve unit.
-        var fRaimRote = (1 - (endTime - currentTime) / During);
-        var value = animCurveDefault.Evaluate(fRaimRote);
+        var fProgress = (1 - (endTime - currentTime) / During);
+        var value = animCurveDefault.Evaluate(fProgress);
 
-        value = AnimCurvesTime[nIndexTime].Evaluate(fRaimRote);
+        value = AnimCurvesTime[nIndexTime].Evaluate(fProgress);
         Vector3 newPosition = startPosition * (1 - value) + Target.localPosition * value;
-        newPosition.x += AnimCurvesX[nIndexX].Evaluate(fRaimRote) * 100;
-        newPosition.y += AnimCurvesY[nIndexY].Evaluate(fRaimRote) * 100;
+        newPosition.x += AnimCurvesX[nIndexX].Evaluate(fProgress) * 100;
+        newPosition.y += AnimCurvesY[nIndexY].Evaluate(fProgress) * 100;
 
         transform.localPosition = newPosition;
 

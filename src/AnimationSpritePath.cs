@@ -54,17 +54,17 @@ public class AnimationSpritePath : MonoBehaviour {
     void UpdateBulletCurve(float currentTime)
     {
 
-        var fRaimRote = (1 - (nextTime - currentTime) / During);
-        var value = animCurveDefault.Evaluate(fRaimRote);
+        var fProgress = (1 - (nextTime - currentTime) / During);
+        var value = animCurveDefault.Evaluate(fProgress);
 
-        value = AnimCurvesTime[nIndexTime].Evaluate(fRaimRote);
+        value = AnimCurvesTime[nIndexTime].Evaluate(fProgress);
 
 
         // Offsets build on the current position every frame, so the motion accumulates and depends
         // on the frame rate.
         Vector3 newPosition = transform.localPosition;
-        newPosition.x += AnimCurvesX[nIndexX].Evaluate(fRaimRote) * 1;
-        newPosition.y += AnimCurvesY[nIndexY].Evaluate(fRaimRote) * 1;
+        newPosition.x += AnimCurvesX[nIndexX].Evaluate(fProgress) * 1;
+        newPosition.y += AnimCurvesY[nIndexY].Evaluate(fProgress) * 1;
 
         transform.localPosition = newPosition;
 

@@ -87,7 +87,7 @@ public class BackGroundClick : MonoBehaviour {
 		// choice between the two controllers.
 		int random = Random.Range(1, 3);
 
-		Object temp;
+		Object controller;
 		if (random == 1)
 		{
 			// Each controller is loaded once and cached, but a fresh copy is instantiated on every
@@ -96,7 +96,7 @@ public class BackGroundClick : MonoBehaviour {
 			{
 				bossR = BSingleton<LoaderControlRes>.Instance.LoadByName("AnimatorController/boss");
 			}
-			temp = bossR;
+			controller = bossR;
 		}
 		else
 		{
@@ -104,14 +104,14 @@ public class BackGroundClick : MonoBehaviour {
 			{
 				bossL = BSingleton<LoaderControlRes>.Instance.LoadByName("AnimatorController/boss_L");
 			}
-			temp = bossL;
+			controller = bossL;
 		}
 		// If loading failed, the current controller is kept.
-		if (temp == null)
+		if (controller == null)
 		{
 			return;
 		}
-		animator.runtimeAnimatorController = Instantiate(temp) as RuntimeAnimatorController;
+		animator.runtimeAnimatorController = Instantiate(controller) as RuntimeAnimatorController;
 	}
 
 	private void onPress(GameObject obj, bool isPress)

@@ -14,10 +14,10 @@ public class BigNumDataMgr
     private static Dictionary<string, BigNum> _tmpDataMgr = new Dictionary<string, BigNum>();   //用于存储公式数据
     private static Dictionary<string, BigNum> _tmpDataAddMgr = new Dictionary<string, BigNum>();   //用于存储公式数据，带百分比的专用
     /// <summary>
-    /// Last percentage seen per key, read and updated by isNewAddPercent.
+    /// Last percentage seen per key, read and updated by isSameAddPercent.
     /// </summary>
-    private static Dictionary<string, BigNum> hasAddPercent = new Dictionary<string, BigNum>();
-    private static Dictionary<string, int> hasLastLevel = new Dictionary<string, int>();
+    private static Dictionary<string, BigNum> lastAddPercent = new Dictionary<string, BigNum>();
+    private static Dictionary<string, int> lastLevel = new Dictionary<string, int>();
     /// <summary>
     /// 缓存数据
     /// </summary>
@@ -50,7 +50,7 @@ public class BigNumDataMgr
         // again.
         _tmpDataMgr = new Dictionary<string, BigNum>();
         _tmpDataAddMgr = new Dictionary<string, BigNum>();
-        hasLastLevel = new Dictionary<string, int>();
+        lastLevel = new Dictionary<string, int>();
     }
 
     /// <summary>
@@ -109,10 +109,10 @@ public class BigNumDataMgr
             // isChange false only reads the level change. The inner MathAction call must be the
             // one that records the new level, or it would see a delta of 0 and skip the growth.
             int deltaLevel = GetLevelDelta(key, compareLevel, defaultLevel, false);
-            // isNewAddPercent runs first and so always records the percentage. It returns true
+            // isSameAddPercent runs first and so always records the percentage. It returns true
             // when the percentage is unchanged, and the cached value is reused only if the level
             // is also unchanged.
-            if(isNewAddPercent(key,addPercent)&& deltaLevel==0)
+            if(isSameAddPercent(key,addPercent)&& deltaLevel==0)
             {
                 return TmpDataAddMgr[key];
             }
@@ -141,13 +141,13 @@ public class BigNumDataMgr
     /// <returns></returns>
     public static BigNum MathActionDamage(string key, BigNum baseNum, BigNum addPercent, bool isUpdate = false)
     {
-        // This shares TmpDataAddMgr and hasAddPercent with the percentage MathAction, so a key
+        // This shares TmpDataAddMgr and lastAddPercent with the percentage MathAction, so a key
         // must not be used by both.
         if (TmpDataAddMgr.ContainsKey(key))
         {
             // isUpdate forces a recompute, but the percentage is still recorded because the check
             // runs first.
-            if (isNewAddPercent(key, addPercent) && !isUpdate)
+            if (isSameAddPercent(key, addPercent) && !isUpdate)
             {
                 return TmpDataAddMgr[key];
             }
@@ -167,18 +167,18 @@ public class BigNumDataMgr
     /// Returns true only when the key was seen before with an equal percentage. Otherwise it stores
     /// the new one and returns false.
     /// </summary>
-    public static bool isNewAddPercent(string key, BigNum addPercent)
+    public static bool isSameAddPercent(string key, BigNum addPercent)
     {
-        if (!hasAddPercent.ContainsKey(key))
+        if (!lastAddPercent.ContainsKey(key))
         {
-            hasAddPercent.Add(key, addPercent);
+            lastAddPercent.Add(key, addPercent);
             return false;
         }
         else
         {
-            if (addPercent != hasAddPercent[key])
+            if (addPercent != lastAddPercent[key])
             {
-                hasAddPercent[key] = addPercent;
+                lastAddPercent[key] = addPercent;
                 return false;
             }
             else
@@ -275,17 +275,17 @@ public class BigNumDataMgr
         int deltaLevel = 0;
         // The first call for a key measures from defaultLevel and always records the level. Later
         // calls with isChange false only read the stored level.
-        if (!hasLastLevel.ContainsKey(key))
+        if (!lastLevel.ContainsKey(key))
         {
             deltaLevel = compareLevel - defaultLevel;
-            hasLastLevel.Add(key, compareLevel);
+            lastLevel.Add(key, compareLevel);
         }
         else
         {
-            deltaLevel = compareLevel - hasLastLevel[key];
+            deltaLevel = compareLevel - lastLevel[key];
             if (isChange)
             {
-                hasLastLevel[key] = compareLevel;
+                lastLevel[key] = compareLevel;
             }
         }
         return deltaLevel;

@@ -67,16 +67,16 @@ public class HeroLogic : MonoBehaviour {
 		
 		// A speed bonus above CostMultiplier divides the attack interval, otherwise the interval is
 		// the attack speed divided by CostMultiplier; rounded to two decimals. For example, speed
-		// 2, bonus 3 and t 1.5 give 2 / 3, or 0.67 seconds.
-		float t = float.Parse(config.CostMultiplier);
+		// 2, bonus 3 and costMultiplier 1.5 give 2 / 3, or 0.67 seconds.
+		float costMultiplier = float.Parse(config.CostMultiplier);
 		float time;
-		if(data.HeroAttackSpeedAdd >t)
+		if(data.HeroAttackSpeedAdd >costMultiplier)
 		{
 			time = float.Parse(Utils.KeepDot2(config.AttackSpeed / data.HeroAttackSpeedAdd));
 		}
 		else
 		{
-			time= float.Parse(Utils.KeepDot2(config.AttackSpeed / t));
+			time= float.Parse(Utils.KeepDot2(config.AttackSpeed / costMultiplier));
 		}
 		// The old repeating timer is cancelled before starting the new one, so two attack timers
 		// never run at once.

@@ -47,7 +47,7 @@ public class NGUIManager :BSingleton<NGUIManager>
         // bundle load returns at once without a gameObject yet.
         nguiDic.Add(strName,nguiData);
         BSingleton<NGUILoader>.Instance.LoadNGUI(nguiData,
-                (nguiCallBack)=>
+                (loadedData)=>
                     {
                         // Deleted while its bundle was loading: the bundle is let go, no panel made.
                         if(!nguiDic.ContainsValue(nguiData))
@@ -55,7 +55,7 @@ public class NGUIManager :BSingleton<NGUIManager>
                             BSingleton<LoaderControlWWW>.Instance.Dispose(nguiData.assetBundleData.strDataFullPath);
                             return;
                         }
-                        nguiData.gameObject = Instantiate(nguiCallBack);
+                        nguiData.gameObject = Instantiate(loadedData);
                         // Local transform values are saved and put back after reparenting, so the
                         // prefab keeps its authored position, rotation and scale under the root.
                         Vector3 localPos = nguiData.gameObject.transform.localPosition;
@@ -115,14 +115,14 @@ public class NGUIManager :BSingleton<NGUIManager>
             }
             nguiData.prefab = null;
     }
-    public void SetActive(string strName,bool b)
+    public void SetActive(string strName,bool active)
     {
 			if(!nguiDic.ContainsKey(strName))
 			{
 			     return;
 			}
 			// Only showing a panel makes it current; hiding it leaves strCurent unchanged.
-			if(b)
+			if(active)
 			{
                     strCurent = strName;
 			}
@@ -130,7 +130,7 @@ public class NGUIManager :BSingleton<NGUIManager>
 			// A panel whose bundle is still loading has no object yet.
 			if(nguiData.gameObject != null)
 			{
-			     nguiData.gameObject.SetActive(b);
+			     nguiData.gameObject.SetActive(active);
 			}
     }
     /// <summary>

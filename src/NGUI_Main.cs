@@ -28,9 +28,9 @@ public class NGUI_Main : NGUI_Base
     private float   TapSpaceTime = 0f;
     private float firsttaptime=0.0f;
     private float secondtaptime=0.0f;
-    private int i = 1;
-    private float islast=0;
-    private int b=0;
+    private int tapSlot = 1;
+    private float timeSinceTap=0;
+    private int guideTapCount=0;
     public bool fightCloseGuid=false;
 
     /// <summary>
@@ -138,29 +138,29 @@ public class NGUI_Main : NGUI_Base
         {
             // Every eleventh tap on the background closes the fight guide. The counter climbs
             // 0..10, and the next tap closes the guide and resets it to 0.
-            if (b < 10)
+            if (guideTapCount < 10)
             {
-                b++;
+                guideTapCount++;
             }
             else
             {
                 playerGuid.GetComponent<playerGuid>().CloseFightGuid();
-                b = 0;
+                guideTapCount = 0;
             }
 
-            // i alternates between 1 and 2, so the two timestamps always hold the two most recent
-            // taps. UpdateCurDps uses the gap between them.
-            if (i == 1)
+            // tapSlot alternates between 1 and 2, so the two timestamps always hold the two most
+            // recent taps. UpdateCurDps uses the gap between them.
+            if (tapSlot == 1)
             {
                 firsttaptime = Time.time;
-                i++;
-                islast = 0f;
+                tapSlot++;
+                timeSinceTap = 0f;
             }
-            else if (i == 2)
+            else if (tapSlot == 2)
             {
                 secondtaptime = Time.time;
-                i--;
-                islast = 0f;
+                tapSlot--;
+                timeSinceTap = 0f;
             }
 
             UpdateCurDps();
@@ -174,13 +174,13 @@ public class NGUI_Main : NGUI_Base
     }
 
     /// <summary>
-    /// islast is reset by every background tap. After 0.6 s without a tap, current DPS falls back
-    /// to hero DPS alone.
+    /// timeSinceTap is reset by every background tap. After 0.6 s without a tap, current DPS falls
+    /// back to hero DPS alone.
     /// </summary>
     void Update()
     {
-        islast += Time.deltaTime;
-        if(islast>=0.6)
+        timeSinceTap += Time.deltaTime;
+        if(timeSinceTap>=0.6)
         {
              curDps_Value.text = BSingleton<PlayerHero>.Instance.HeroDps.GetBigNumDes();
         }

@@ -108,28 +108,28 @@ public class NGUI_MatchRank : NGUI_Base
         for (int i = 0; i < count; i++)
         {
             Php_Match.MatchRankData matchRankData = ranklist[i];
-            GameObject obj2;
+            GameObject row;
             if (i == 0)
             {
-                obj2 = this.rankItem;
+                row = this.rankItem;
             }
             else
             {
                 // Later rows are cloned from the template under the same parent, so they inherit
                 // its layout. Reposition below lays them out.
-                obj2 = NGUITools.AddChild(this.rankItem.transform.parent.gameObject, this.rankItem);
+                row = NGUITools.AddChild(this.rankItem.transform.parent.gameObject, this.rankItem);
             }
             if (rank == (i + 1))
             {
-                obj2.transform.FindChild("BackGround").GetComponent<UISprite>().spriteName = "liebiaotiao2";
+                row.transform.FindChild("BackGround").GetComponent<UISprite>().spriteName = "liebiaotiao2";
             }
             else
             {
-                obj2.transform.FindChild("BackGround").GetComponent<UISprite>().spriteName = "liebiaotiao1";
+                row.transform.FindChild("BackGround").GetComponent<UISprite>().spriteName = "liebiaotiao1";
             }
-            obj2.transform.FindChild("RankTxt").GetComponent<UILabel>().text = string.Empty + (i + 1);
-            obj2.transform.FindChild("NameTxt").GetComponent<UILabel>().text = matchRankData.f_name;
-            obj2.transform.FindChild("Label").GetComponent<UILabel>().text = LanguageConst.GetChinese(LanguageConst.STAGE) + matchRankData.f_stage;
+            row.transform.FindChild("RankTxt").GetComponent<UILabel>().text = string.Empty + (i + 1);
+            row.transform.FindChild("NameTxt").GetComponent<UILabel>().text = matchRankData.f_name;
+            row.transform.FindChild("Label").GetComponent<UILabel>().text = LanguageConst.GetChinese(LanguageConst.STAGE) + matchRankData.f_stage;
         }
         this.ScrollViewGrid.Reposition();
     }
@@ -168,58 +168,58 @@ public class NGUI_MatchRank : NGUI_Base
         int count = childList.Count;
         for (int i = 0; i < count; i++)
         {
-            Transform transform = childList[i];
+            Transform row = childList[i];
             if (i == 0)
             {
                 if (Cur != null)
                 {
-                    transform.FindChild("Diamond/Label").GetComponent<UILabel>().text = Cur.Diamond + " " + LanguageConst.GetChinese(LanguageConst.DIAMONDS);
-                    transform.FindChild("WeaponPoint/Label").GetComponent<UILabel>().text = Cur.Weapon + " " + LanguageConst.GetChinese(LanguageConst.Weapon_Upgrade);
-                    transform.FindChild("MatchPoint/Label").GetComponent<UILabel>().text = string.Empty;
+                    row.FindChild("Diamond/Label").GetComponent<UILabel>().text = Cur.Diamond + " " + LanguageConst.GetChinese(LanguageConst.DIAMONDS);
+                    row.FindChild("WeaponPoint/Label").GetComponent<UILabel>().text = Cur.Weapon + " " + LanguageConst.GetChinese(LanguageConst.Weapon_Upgrade);
+                    row.FindChild("MatchPoint/Label").GetComponent<UILabel>().text = string.Empty;
                     // A single-rank band prints one rank, and a range prints both ends. A band
                     // with StartRank 4 and EndRank 10 reads as "Rank 4 - Rank 10".
                     if (Cur.StartRank == Cur.EndRank)
                     {
-                        transform.FindChild("RankTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(LanguageConst.Rank) + " " + Cur.EndRank;
+                        row.FindChild("RankTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(LanguageConst.Rank) + " " + Cur.EndRank;
                     }
                     else
                     {
-                        transform.FindChild("RankTxt").GetComponent<UILabel>().text = string.Concat(new object[] { LanguageConst.GetChinese(LanguageConst.Rank), " ", Cur.StartRank, " - ", LanguageConst.GetChinese(LanguageConst.Rank), " ", Cur.EndRank });
+                        row.FindChild("RankTxt").GetComponent<UILabel>().text = string.Concat(new object[] { LanguageConst.GetChinese(LanguageConst.Rank), " ", Cur.StartRank, " - ", LanguageConst.GetChinese(LanguageConst.Rank), " ", Cur.EndRank });
                     }
                 }
                 else
                 {
-                    transform.FindChild("Diamond/Label").GetComponent<UILabel>().text = string.Empty;
-                    transform.FindChild("WeaponPoint/Label").GetComponent<UILabel>().text = string.Empty;
-                    transform.FindChild("MatchPoint/Label").GetComponent<UILabel>().text = string.Empty;
-                    transform.FindChild("RankTxt").GetComponent<UILabel>().text = string.Empty;
+                    row.FindChild("Diamond/Label").GetComponent<UILabel>().text = string.Empty;
+                    row.FindChild("WeaponPoint/Label").GetComponent<UILabel>().text = string.Empty;
+                    row.FindChild("MatchPoint/Label").GetComponent<UILabel>().text = string.Empty;
+                    row.FindChild("RankTxt").GetComponent<UILabel>().text = string.Empty;
                 }
-                transform.FindChild("TitleTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(LanguageConst.Cur_Reward);
+                row.FindChild("TitleTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(LanguageConst.Cur_Reward);
             }
             else
             {
                 if (Next != null)
                 {
-                    transform.FindChild("Diamond/Label").GetComponent<UILabel>().text = Next.Diamond + " " + LanguageConst.GetChinese(LanguageConst.DIAMONDS);
-                    transform.FindChild("WeaponPoint/Label").GetComponent<UILabel>().text = Next.Weapon + " " + LanguageConst.GetChinese(LanguageConst.Weapon_Upgrade);
-                    transform.FindChild("MatchPoint/Label").GetComponent<UILabel>().text = string.Empty;
+                    row.FindChild("Diamond/Label").GetComponent<UILabel>().text = Next.Diamond + " " + LanguageConst.GetChinese(LanguageConst.DIAMONDS);
+                    row.FindChild("WeaponPoint/Label").GetComponent<UILabel>().text = Next.Weapon + " " + LanguageConst.GetChinese(LanguageConst.Weapon_Upgrade);
+                    row.FindChild("MatchPoint/Label").GetComponent<UILabel>().text = string.Empty;
                     if (Next.StartRank == Next.EndRank)
                     {
-                        transform.FindChild("RankTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(LanguageConst.Rank) + " " + Next.EndRank;
+                        row.FindChild("RankTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(LanguageConst.Rank) + " " + Next.EndRank;
                     }
                     else
                     {
-                        transform.FindChild("RankTxt").GetComponent<UILabel>().text = string.Concat(new object[] { LanguageConst.GetChinese(LanguageConst.Rank), " ", Next.StartRank, " - ", LanguageConst.GetChinese(LanguageConst.Rank), " ", Next.EndRank });
+                        row.FindChild("RankTxt").GetComponent<UILabel>().text = string.Concat(new object[] { LanguageConst.GetChinese(LanguageConst.Rank), " ", Next.StartRank, " - ", LanguageConst.GetChinese(LanguageConst.Rank), " ", Next.EndRank });
                     }
                 }
                 else
                 {
-                    transform.FindChild("Diamond/Label").GetComponent<UILabel>().text = string.Empty;
-                    transform.FindChild("WeaponPoint/Label").GetComponent<UILabel>().text = string.Empty;
-                    transform.FindChild("MatchPoint/Label").GetComponent<UILabel>().text = string.Empty;
-                    transform.FindChild("RankTxt").GetComponent<UILabel>().text = string.Empty;
+                    row.FindChild("Diamond/Label").GetComponent<UILabel>().text = string.Empty;
+                    row.FindChild("WeaponPoint/Label").GetComponent<UILabel>().text = string.Empty;
+                    row.FindChild("MatchPoint/Label").GetComponent<UILabel>().text = string.Empty;
+                    row.FindChild("RankTxt").GetComponent<UILabel>().text = string.Empty;
                 }
-                transform.FindChild("TitleTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(LanguageConst.Next_Reward);
+                row.FindChild("TitleTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(LanguageConst.Next_Reward);
             }
         }
     }

@@ -33,16 +33,16 @@ public class NGUI_MatchReward : NGUI_Base
 		int count = childList.Count;
 		for (int i = 0; i < count; i++)
 		{
-			Transform transform = childList[i];
+			Transform row = childList[i];
 			MatchRewardConfig config = BSingleton<MatchRewardConfigMgr>.Instance.ItemTable.Values[i];
-			transform.FindChild("ContentItem/Diamond/Label").GetComponent<UILabel>().text = config.Diamond + " " + LanguageConst.GetChinese(LanguageConst.DIAMONDS);
+			row.FindChild("ContentItem/Diamond/Label").GetComponent<UILabel>().text = config.Diamond + " " + LanguageConst.GetChinese(LanguageConst.DIAMONDS);
 			if (config.StartRank == config.EndRank)
 			{
-				transform.FindChild("ContentItem/RankTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(LanguageConst.Rank) + " " + config.EndRank;
+				row.FindChild("ContentItem/RankTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(LanguageConst.Rank) + " " + config.EndRank;
 			}
 			else
 			{
-				transform.FindChild("ContentItem/RankTxt").GetComponent<UILabel>().text = string.Concat(new object[]
+				row.FindChild("ContentItem/RankTxt").GetComponent<UILabel>().text = string.Concat(new object[]
 				{
 					LanguageConst.GetChinese(LanguageConst.Rank),
 					" ",
@@ -53,9 +53,9 @@ public class NGUI_MatchReward : NGUI_Base
 					config.EndRank
 				});
 			}
-			transform.FindChild("ContentItem/WeaponPoint/Label").GetComponent<UILabel>().text = config.Weapon + " " + LanguageConst.GetChinese(LanguageConst.Weapon_Upgrade);
+			row.FindChild("ContentItem/WeaponPoint/Label").GetComponent<UILabel>().text = config.Weapon + " " + LanguageConst.GetChinese(LanguageConst.Weapon_Upgrade);
 			// Unlike the ranking screen, this table also fills in match points.
-			transform.FindChild("ContentItem/MatchPoint/Label").GetComponent<UILabel>().text = config.MatchPoint + " " + LanguageConst.GetChinese(LanguageConst.Match_Point);
+			row.FindChild("ContentItem/MatchPoint/Label").GetComponent<UILabel>().text = config.MatchPoint + " " + LanguageConst.GetChinese(LanguageConst.Match_Point);
 		}
 	}
 }

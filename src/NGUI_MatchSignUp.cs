@@ -58,12 +58,12 @@ public class NGUI_MatchSignUp : NGUI_Base
 		int count = childList.Count;
 		for (int i = 0; i < count; i++)
 		{
-			Transform transform = childList[i];
+			Transform row = childList[i];
 			// Rows map to table entries by index, so the grid needs no more children than the
 			// table has entries.
 			MatchRewardConfig config = BSingleton<MatchRewardConfigMgr>.Instance.ItemTable.Values[i];
-			transform.FindChild("Diamond/Label").GetComponent<UILabel>().text = config.Diamond + " " + LanguageConst.GetChinese(LanguageConst.DIAMONDS);
-			transform.FindChild("WeaponPoint/Label").GetComponent<UILabel>().text = config.Weapon + " " + LanguageConst.GetChinese(LanguageConst.Weapon_Upgrade);
+			row.FindChild("Diamond/Label").GetComponent<UILabel>().text = config.Diamond + " " + LanguageConst.GetChinese(LanguageConst.DIAMONDS);
+			row.FindChild("WeaponPoint/Label").GetComponent<UILabel>().text = config.Weapon + " " + LanguageConst.GetChinese(LanguageConst.Weapon_Upgrade);
 		}
 	}
 

@@ -105,8 +105,8 @@ public class NGUI_PlayerDiamondItem : MonoBehaviour
                      add += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType(20u);
                      // Gate 1 gives exponent 0, so the shown value is the base value times the
                      // artifact factor.
-                     string goldcritical = BigMathTool.GetBigNumDes(skillConf.BaseValue * BigMathTool.PowFloor(skillConf.UpgradeValue, BSingleton<PlayerStage>.Instance.CurGate - 1, 2) * (1 + add));
-                     contentTxt.text = LanguageConst.ChangeString(LanguageConst.GetChinese(skillConf.SkillDesc), goldcritical, skillConf.CoolDownTime.ToString());
+                     string bonusGold = BigMathTool.GetBigNumDes(skillConf.BaseValue * BigMathTool.PowFloor(skillConf.UpgradeValue, BSingleton<PlayerStage>.Instance.CurGate - 1, 2) * (1 + add));
+                     contentTxt.text = LanguageConst.ChangeString(LanguageConst.GetChinese(skillConf.SkillDesc), bonusGold, skillConf.CoolDownTime.ToString());
                  }
                  else
                      contentTxt.text = LanguageConst.ChangeString(LanguageConst.GetChinese(skillConf.SkillDesc), skillConf.BaseValue.ToString(), skillConf.CoolDownTime.ToString());

@@ -761,9 +761,9 @@ public class NGUI_PlayerInfo : NGUI_Base
         List<HeroSkillConfig> heroSkillConfigs = BSingleton<HeroSkillConfigMgr>.Instance.GetGroup(heroData.HeroId);
         // Same indexing rule as UnlockHeroSkill: the entry after the last unlocked skill is the
         // one on offer.
-        HeroSkillConfig heroSkillConfig1 = heroSkillConfigs[heroData.heroSkills.Count];
+        HeroSkillConfig heroSkillConfig = heroSkillConfigs[heroData.heroSkills.Count];
 
-        if (heroSkillConfig1 == null)
+        if (heroSkillConfig == null)
         {
             Log.Write("heroSkill is Not exist");
             return;
@@ -773,11 +773,11 @@ public class NGUI_PlayerInfo : NGUI_Base
         {
             item.transform.FindChild("Button").gameObject.SetActive(false);
             item.transform.FindChild("SkillButton").gameObject.SetActive(true);
-            item.transform.FindChild("SkillButton/CostTxt").GetComponent<UILabel>().text = "" + BigMathTool.GetBigNumDes(BigMathTool.StringToBigNum(heroSkillConfig1.UnlockCost, true));
+            item.transform.FindChild("SkillButton/CostTxt").GetComponent<UILabel>().text = "" + BigMathTool.GetBigNumDes(BigMathTool.StringToBigNum(heroSkillConfig.UnlockCost, true));
             item.transform.FindChild("SkillButton/UnlockTxt").GetComponent<UILabel>().text = BSingleton<LanguageConfigMgr>.Instance.GetConfig(LanguageConst.UPGRADE_BUTTON_UNLOCK_SKILL).ChineseSimp;
-            item.transform.FindChild("SkillButton/AddTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(heroSkillConfig1.SkillName);
+            item.transform.FindChild("SkillButton/AddTxt").GetComponent<UILabel>().text = LanguageConst.GetChinese(heroSkillConfig.SkillName);
         }
-        Utils.ButtonEnable(item.transform.FindChild("SkillButton").GetComponent<UIButton>(), Utils.IsEnoughGold(BigMathTool.StringToBigNum(heroSkillConfig1.UnlockCost, true)));
+        Utils.ButtonEnable(item.transform.FindChild("SkillButton").GetComponent<UIButton>(), Utils.IsEnoughGold(BigMathTool.StringToBigNum(heroSkillConfig.UnlockCost, true)));
     }
 
     private static void InitHeroSkillStateItem(GameObject item, HeroData heroData)
@@ -816,11 +816,11 @@ public class NGUI_PlayerInfo : NGUI_Base
         if (heroData == null)
             return;
         List<HeroSkillConfig> heroSkillConfigs = BSingleton<HeroSkillConfigMgr>.Instance.GetGroup(heroData.HeroId);
-        HeroSkillConfig heroSkillConfig1 = heroSkillConfigs[index];
-        if (heroSkillConfig1 == null)
+        HeroSkillConfig heroSkillConfig = heroSkillConfigs[index];
+        if (heroSkillConfig == null)
             return;
-        skillItem.FindChild("Icon").GetComponent<UITexture>().mainTexture = BSingleton<LoaderControlRes>.Instance.HeroSkillIconLoadByName(heroSkillConfig1.SkillIcon);
-        skillItem.FindChild("Label").GetComponent<UILabel>().text = LanguageConst.Lv + "\n" + heroSkillConfig1.UnlockLevel;
+        skillItem.FindChild("Icon").GetComponent<UITexture>().mainTexture = BSingleton<LoaderControlRes>.Instance.HeroSkillIconLoadByName(heroSkillConfig.SkillIcon);
+        skillItem.FindChild("Label").GetComponent<UILabel>().text = LanguageConst.Lv + "\n" + heroSkillConfig.UnlockLevel;
     }
 
     #endregion
@@ -857,28 +857,28 @@ public class NGUI_PlayerInfo : NGUI_Base
 
     void initToggle()
     {
-        UIToggle btnComp = transform.FindChild("Tab/PlayerBtn").gameObject.GetComponent<UIToggle>();
-        if (btnComp != null)
+        UIToggle playerToggle = transform.FindChild("Tab/PlayerBtn").gameObject.GetComponent<UIToggle>();
+        if (playerToggle != null)
         {
-            EventDelegate.Add(btnComp.onChange, OnChange);
+            EventDelegate.Add(playerToggle.onChange, OnChange);
         }
 
-        UIToggle btnComp1 = transform.FindChild("Tab/HeroBtn").gameObject.GetComponent<UIToggle>();
-        if (btnComp1 != null)
+        UIToggle heroToggle = transform.FindChild("Tab/HeroBtn").gameObject.GetComponent<UIToggle>();
+        if (heroToggle != null)
         {
-            EventDelegate.Add(btnComp1.onChange, OnChange);
+            EventDelegate.Add(heroToggle.onChange, OnChange);
         }
 
-        UIToggle btnComp2 = transform.FindChild("Tab/ArtifactBtn").gameObject.GetComponent<UIToggle>();
-        if (btnComp2 != null)
+        UIToggle artifactToggle = transform.FindChild("Tab/ArtifactBtn").gameObject.GetComponent<UIToggle>();
+        if (artifactToggle != null)
         {
-            EventDelegate.Add(btnComp2.onChange, OnChange);
+            EventDelegate.Add(artifactToggle.onChange, OnChange);
         }
 
-        UIToggle btnComp3 = transform.FindChild("Tab/DiamondBtn").gameObject.GetComponent<UIToggle>();
-        if (btnComp3 != null)
+        UIToggle diamondToggle = transform.FindChild("Tab/DiamondBtn").gameObject.GetComponent<UIToggle>();
+        if (diamondToggle != null)
         {
-            EventDelegate.Add(btnComp3.onChange, OnChange);
+            EventDelegate.Add(diamondToggle.onChange, OnChange);
         }
     }
 

@@ -74,7 +74,7 @@ public class NGUI_Rank : MonoBehaviour
 			// The callback passes the total page count, the player's own entry and this page's
 			// rows; a reply for a page left since is dropped.
 			int page = NowPage;
-			BSingleton<Php_RankList>.Instance.GetRankList(NowPage,10,delegate(int i, LitJson.JsonData data , List<Php_RankList.RankData> rankdata)
+			BSingleton<Php_RankList>.Instance.GetRankList(NowPage,10,delegate(int pageCount, LitJson.JsonData data , List<Php_RankList.RankData> rankdata)
 			{
 				if(page != NowPage)
 				{
@@ -85,7 +85,7 @@ public class NGUI_Rank : MonoBehaviour
 				string stage = (string) data["f_stage"];
 				UpdateMyRank(rank,icon,stage);
 				// Stored for the Next button's upper bound.
-				totalPage = i;//总页数
+				totalPage = pageCount;//总页数
 				UpdateGrid(rankdata);
 			});
 		}

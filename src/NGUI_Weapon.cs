@@ -58,32 +58,32 @@ public class NGUI_Weapon : NGUI_Base
 
 	private void InitAll_weapon()
 	{
-		var temps = All_weapon.GetChildList();
-	    int iCount = temps.Count;
+		var weaponItems = All_weapon.GetChildList();
+	    int iCount = weaponItems.Count;
 		// Loops over grid children, so HeroWeaponList must have at least as many entries as the
 		// grid.
 		for(int i = 0; i < iCount; i++)
 		{ 
 			WeaponData weaponData = BSingleton<PlayerHero>.Instance.HeroWeaponList[i];
-			Transform temp = temps[i];
+			Transform weaponItem = weaponItems[i];
 			if (weaponData != null)
 			{
-				temp.FindChild("weapon_rank").GetComponent<UILabel>().text = "" + weaponData.Level;
+				weaponItem.FindChild("weapon_rank").GetComponent<UILabel>().text = "" + weaponData.Level;
 				// Level zero means not yet obtained and is shown masked.
 				if (weaponData.Level == 0)
 				{
-					temp.FindChild("mask").gameObject.SetActive(true);
+					weaponItem.FindChild("mask").gameObject.SetActive(true);
 				}else
 				{
-					temp.FindChild("mask").gameObject.SetActive(false);
+					weaponItem.FindChild("mask").gameObject.SetActive(false);
 				}
-				temp.FindChild("weapon_icon").GetComponent<UITexture>().mainTexture = BSingleton<LoaderControlRes>.Instance.WeaponIconLoadByName(weaponData.WeaponId.ToString());
+				weaponItem.FindChild("weapon_icon").GetComponent<UITexture>().mainTexture = BSingleton<LoaderControlRes>.Instance.WeaponIconLoadByName(weaponData.WeaponId.ToString());
 			}
-			UIEventListener.Get(temp.gameObject).onClick = delegate(GameObject o)
+			UIEventListener.Get(weaponItem.gameObject).onClick = delegate(GameObject o)
 			{
 				// Looks up the index from the captured transform instead of capturing the loop
 				// variable i.
-				InitOne_Weapon(temps.IndexOf(temp));
+				InitOne_Weapon(weaponItems.IndexOf(weaponItem));
 			};
 		}
 

@@ -18,10 +18,10 @@ public class OfflineTime : BSingleton<OfflineTime> {
 		Main.Instance.StartCoroutine(IEnumeratorFirstLogin(BSingleton<NetStateCheck>.Instance.fPingTime));
 	}
 	
-	IEnumerator IEnumeratorFirstLogin(float f)
+	IEnumerator IEnumeratorFirstLogin(float delay)
 	{
 		// The wait uses the network check's ping time so bHasInterNet is set before it is read.
-		yield return new WaitForSeconds(f);
+		yield return new WaitForSeconds(delay);
 		if(PlayerPrefs.HasKey(singlePlayKey))
 		{
 			singleLoginValue = PlayerPrefs.GetFloat(singlePlayKey);

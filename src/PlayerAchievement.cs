@@ -66,12 +66,12 @@ public class PlayerAchievement : BSingleton<PlayerAchievement>
 		{
 			return;
 		}
-		BigNum num = GetStatisticsDataInfo(mConfig.Type);
+		BigNum progress = GetStatisticsDataInfo(mConfig.Type);
 
 		BigNum goal = BigMathTool.StringToBigNum(mConfig.Goal[mData.CurLevel], true);
 
 		//开始条件判断
-		if(Utils.IsEnough(goal,num) == false)
+		if(Utils.IsEnough(goal,progress) == false)
 		{
 			return;
 		}
@@ -110,54 +110,54 @@ public class PlayerAchievement : BSingleton<PlayerAchievement>
 		// Enum.Parse ignores case and throws on an unknown type name. A type with no case below
 		// returns 0.
 		AchievementType mType = (AchievementType)System.Enum.Parse(typeof(AchievementType),type,true);
-		BigNum num = 0;
+		BigNum progress = 0;
 		
 		switch(mType)
 		{
 		case AchievementType.MonsterKill:						
-			num = StatisticsData.MonsterKill;
+			progress = StatisticsData.MonsterKill;
 			break;
 		case AchievementType.CollectGold:						
-			num = StatisticsData.CollectGold;
+			progress = StatisticsData.CollectGold;
 			break;
 		case AchievementType.ReachStage:						
-			num = StatisticsData.ReachStage;
+			progress = StatisticsData.ReachStage;
 			break;
 		case AchievementType.CollectRelics:						
-			num = StatisticsData.CollectRelics;
+			progress = StatisticsData.CollectRelics;
 			break;
 		case AchievementType.OwnArtifacts:						
-			num = StatisticsData.OwnArtifacts;
+			progress = StatisticsData.OwnArtifacts;
 			break;
 		case AchievementType.HeroDPS:						
-			num = StatisticsData.HeroDPS;
+			progress = StatisticsData.HeroDPS;
 			break;
 		case AchievementType.BossKill:						//CUBE杀手
-			num = StatisticsData.BossKill;
+			progress = StatisticsData.BossKill;
 			break;
 		case AchievementType.TapCount:						
-			num = StatisticsData.TapCount;
+			progress = StatisticsData.TapCount;
 			break;
 		case AchievementType.PrestigeCount:						//转生大师
-			num = StatisticsData.PrestigeCount;
+			progress = StatisticsData.PrestigeCount;
 			break;
 		case AchievementType.HeroLevelUp:						
-			num = StatisticsData.HeroLevelUp;
+			progress = StatisticsData.HeroLevelUp;
 			break;
 		case AchievementType.ChestsOpened:	
-			num = StatisticsData.ChestsOpened;
+			progress = StatisticsData.ChestsOpened;
 			break;
 		case AchievementType.FairyCount:						//小宝召集令
-			num = StatisticsData.FairyCount;
+			progress = StatisticsData.FairyCount;
 			break;
 		case AchievementType.JumpAttackCount:
-			num = StatisticsData.JumpAttackCount;
+			progress = StatisticsData.JumpAttackCount;
 			break;
 		case AchievementType.CriticalAttackCount:
-			num = StatisticsData.CriticalAttackCount;
+			progress = StatisticsData.CriticalAttackCount;
 			break;
 		}
-		return num;
+		return progress;
 	}
 }
 

@@ -118,11 +118,11 @@ public class PlayerHero : BSingleton<PlayerHero> {
     {
         // The cost is taken for the requested level count before the level changes, because
         // GetLevelUpCostByLevel may depend on the current level.
-        BigNum oldGold = BSingleton<PlayerData>.Instance.PlayerGold - heroData.GetLevelUpCostByLevel(level);
+        BigNum goldLeft = BSingleton<PlayerData>.Instance.PlayerGold - heroData.GetLevelUpCostByLevel(level);
         heroData.AddHeroDamage((int)level);
         heroData.HeroLevel += (int)level;
         heroData.CheckHaveUnlockSkill();
-        BSingleton<PlayerData>.Instance.PlayerGold = oldGold;
+        BSingleton<PlayerData>.Instance.PlayerGold = goldLeft;
         BSingleton<PlayerAchievement>.Instance.StatisticsDataAdd(AchievementType.HeroLevelUp, 1);
         BSingleton<PlayerData>.Instance.UpdateTapDamage();
     }

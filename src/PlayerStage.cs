@@ -419,22 +419,22 @@ public class PlayerStage : BSingleton<PlayerStage>
     /// <returns></returns>
     public float GoldAddPercent()
     {
-        float temp = 0;
-        temp += BSingleton<PlayerHero>.Instance.GoldAdd;
-        temp += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)(ArtifactEffect.GoldAdd));
-        temp += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)ArtifactEffect.AllGoldAdd);
-        temp += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)ArtifactEffect.Gold10xMultiple);
+        float percent = 0;
+        percent += BSingleton<PlayerHero>.Instance.GoldAdd;
+        percent += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)(ArtifactEffect.GoldAdd));
+        percent += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)ArtifactEffect.AllGoldAdd);
+        percent += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)ArtifactEffect.Gold10xMultiple);
         if (isGoldMonster)
         {
-            temp += BSingleton<PlayerHero>.Instance.ChestGoldAdd;
-            temp += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)ArtifactEffect.ChestGoldAdd);
+            percent += BSingleton<PlayerHero>.Instance.ChestGoldAdd;
+            percent += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)ArtifactEffect.ChestGoldAdd);
         }
 
         if (isBoss)
         {
-            temp += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)ArtifactEffect.BossGoldAdd);
+            percent += BSingleton<PlayerArtifact>.Instance.GetArtifactEffectByType((UInt32)ArtifactEffect.BossGoldAdd);
         }
-        return temp;
+        return percent;
     }
 
     #region 怪物数据控制
@@ -616,10 +616,10 @@ public class PlayerStage : BSingleton<PlayerStage>
         if (isCritical)
         {
             // The integer Range excludes the max, so the multiplier runs from Min to Max-1.
-            int _random = UnityEngine.Random.Range(Const.GetConstInt(Const.CriticalDamage_Multiple_Min), Const.GetConstInt(Const.CriticalDamage_Multiple_Max));
+            int critMultiple = UnityEngine.Random.Range(Const.GetConstInt(Const.CriticalDamage_Multiple_Min), Const.GetConstInt(Const.CriticalDamage_Multiple_Max));
             // Crit damage is tap damage × (1 + crit bonus) × multiplier. For example, 100 × (1 +
             // 0.5) × 3 = 450.
-            newDamage = BigMathTool.Flooring(BSingleton<PlayerData>.Instance.TapDamage*(BSingleton<PlayerData>.Instance.CriticalDamageAdd()+1) * _random);
+            newDamage = BigMathTool.Flooring(BSingleton<PlayerData>.Instance.TapDamage*(BSingleton<PlayerData>.Instance.CriticalDamageAdd()+1) * critMultiple);
             BSingleton<PlayerAchievement>.Instance.StatisticsDataAdd(AchievementType.CriticalAttackCount, new W3b.Sine.BigNum(1));
         }
         else
@@ -643,8 +643,8 @@ public class PlayerStage : BSingleton<PlayerStage>
 
         if (isCritical)
         {
-            int _random = UnityEngine.Random.Range(Const.GetConstInt(Const.CriticalDamage_Multiple_Min), Const.GetConstInt(Const.CriticalDamage_Multiple_Max));
-            cloneDamage = BigMathTool.Flooring(cloneDamage * (BSingleton<PlayerData>.Instance.CriticalDamageAdd()+1) * _random);
+            int critMultiple = UnityEngine.Random.Range(Const.GetConstInt(Const.CriticalDamage_Multiple_Min), Const.GetConstInt(Const.CriticalDamage_Multiple_Max));
+            cloneDamage = BigMathTool.Flooring(cloneDamage * (BSingleton<PlayerData>.Instance.CriticalDamageAdd()+1) * critMultiple);
             BSingleton<PlayerAchievement>.Instance.StatisticsDataAdd(AchievementType.CriticalAttackCount, new W3b.Sine.BigNum(1));
         }
         else
@@ -713,9 +713,9 @@ public class PlayerStage : BSingleton<PlayerStage>
             return;
         }
 
-        HeroConfig _model = BSingleton<HeroConfigMgr>.Instance.GetConfig(_heroData.HeroId);
-        W3b.Sine.BigNum _damage = BigMathTool.Flooring(_heroData.HeroDamage * _model.AttackSpeed);
-        float _heroMultilpe = float.Parse(_model.CostMultiplier);
+        HeroConfig _heroConfig = BSingleton<HeroConfigMgr>.Instance.GetConfig(_heroData.HeroId);
+        W3b.Sine.BigNum _damage = BigMathTool.Flooring(_heroData.HeroDamage * _heroConfig.AttackSpeed);
+        float _heroMultilpe = float.Parse(_heroConfig.CostMultiplier);
         // Attack speed bonuses count only above the hero's CostMultiplier. For example, a bonus of
         // 3 with a multiplier of 2 scales damage by 1.5.
         if (_heroData.HeroAttackSpeedAdd > _heroMultilpe)

@@ -20,7 +20,7 @@ public class playerGuid : MonoBehaviour {
 
 	public static int stageS = 0;
 	public GameObject clickButton;
-	private string monsterId = "5/10";
+	private string levelUpGuideProgress = "5/10";
 
 	public int nowID;			//当前的ID
 	int _go = 0;
@@ -48,10 +48,10 @@ public class playerGuid : MonoBehaviour {
 		heroLevelUPId = 4
 	}
 
-	private bool one = true;
-	private bool two = true;
-	private bool three = true;
-	private bool four = true;
+	private bool hideHeroBtn = true;
+	private bool hidePlayerBtn = true;
+	private bool hideArtifactBtn = true;
+	private bool hideShopBtn = true;
 	private bool close = true;
 	private bool beginFirst = true;
 	private bool beginSencod = true;
@@ -64,7 +64,7 @@ public class playerGuid : MonoBehaviour {
 	private bool _playerGetMoney_1;
 	private bool _playerGetMoney_2;
 	private bool monsetSage;
-	private bool _allGo;
+	private bool nameInputDone;
 
 	private bool getMoney = true;
 
@@ -82,7 +82,7 @@ public class playerGuid : MonoBehaviour {
 		if (BSingleton<PlayerStage>.Instance.GateMonsterNum > 0 && BSingleton<PlayerStage>.Instance.GateMonsterNum < 10) {	// 后台关卡数大于0小于10，后台关卡数减一
 			PlayerStage.Instance.GateMonsterNum = PlayerStage.Instance.GateMonsterNum - 1;
 		}
-		allSet.transform.localPosition = new Vector3 (1000, 1000, 1000); // 初始设计隐藏
+		allSet.transform.localPosition = closeGuid; // 初始设计隐藏
 		fight_Guid.transform.localPosition = closeGuid;  //设计隐藏
 		for(int i = 0; i < 2; i++)
 		{
@@ -92,7 +92,7 @@ public class playerGuid : MonoBehaviour {
 		firstGuid = main.GetComponent<GuidLog>().playerFightDone;  //第一步完成
 		secondGuid = main.GetComponent<GuidLog>().playerLevelUpDone;   //第二不完成
 		thredGuid = main.GetComponent<GuidLog>().playerGetHeroDone; //第三梅花奥成
-		_allGo = main.GetComponent<GuidLog>().playerNameInPutDone;
+		nameInputDone = main.GetComponent<GuidLog>().playerNameInPutDone;
 		_playerGetMoney_1 = main.GetComponent<GuidLog>().playerGetMoney_1_Done;
 		_playerGetMoney_2 = main.GetComponent<GuidLog>().playerGetMoney_2_Done;
 		
@@ -109,20 +109,20 @@ public class playerGuid : MonoBehaviour {
 		
 		// Compares the progress label text against "5/10" exactly; any other label format leaves
 		// monsetSage false and the level-up guide never shows.
-		if(monseterNum.GetComponent<UILabel>().text == monsterId){//如果1-1关卡刷出
+		if(monseterNum.GetComponent<UILabel>().text == levelUpGuideProgress){//如果1-1关卡刷出
 			monsetSage = true;
 		}
 		// allGet becomes true only after all four menu buttons have been found and hidden; every
 		// guide step waits on it, so a button missing from the scene keeps the tutorial from ever
 		// starting.
-		if (!(one || two || three || four)) {
+		if (!(hideHeroBtn || hidePlayerBtn || hideArtifactBtn || hideShopBtn)) {
 			allGet = true;
 		}
 		checkTapClose();                        //检查当前是否关闭
 		
 		// Once all three guide steps and name input are saved as done, every button is forced
 		// visible each frame, overriding the hiding above.
-		if(firstGuid && secondGuid && thredGuid && _allGo){	//如果3个引导都完成
+		if(firstGuid && secondGuid && thredGuid && nameInputDone){	//如果3个引导都完成
 			OpenTap();                          //全开
 		}
 		
@@ -306,26 +306,26 @@ public class playerGuid : MonoBehaviour {
 		}else{
 			buttonHero.GetComponent<ClickHero>().isOk = !thredGuid;
 			buttonHero.SetActive(false); 
-			one = false;
+			hideHeroBtn = false;
 		}
 		if (buttonPlayer == null) {
 			buttonPlayer = GameObject.Find("PlayerBtn");
 		}else{
 			buttonPlayer.GetComponent<TestB>().isOk = !secondGuid;
 			buttonPlayer.SetActive(false);
-			two = false;
+			hidePlayerBtn = false;
 		}
 		if (ArtifactBtn == null) {
 			ArtifactBtn = GameObject.Find("ArtifactBtn");
 		}else{
 			ArtifactBtn.SetActive(false);
-			three = false;
+			hideArtifactBtn = false;
 		}
 		if (shop == null) {
 			shop = GameObject.Find("DiamondBtn");
 		}else{
 			shop.SetActive(false);
-			four = false;
+			hideShopBtn = false;
 		}
 	}
 
@@ -338,8 +338,9 @@ public class playerGuid : MonoBehaviour {
 	}
 
 	void goGuid(bool go){
-		// The guides are driven either by begin or, after name input, by the saved _allGo flag.
-		if (go || _allGo) {
+		// The guides are driven either by begin or, after name input, by the saved nameInputDone
+		// flag.
+		if (go || nameInputDone) {
 			nowID = BSingleton<PlayerStage>.Instance.CurGate;
 			fightGuid(nowID);                   //开始第一关引导
 			PlayerLevelUpGuid(nowID);           //开始玩家升级的引导
@@ -353,40 +354,40 @@ public class playerGuid : MonoBehaviour {
 	void checkTapClose () {
 		// Each button takes at least two frames: the first finds it by name, a later one hides it
 		// and clears its flag. isOk is set from the saved progress before hiding.
-		if (one) {
+		if (hideHeroBtn) {
 			if (buttonHero == null) {
 				buttonHero = GameObject.Find ("HeroBtn");
 			} else {
 				buttonHero.GetComponent<ClickHero> ().isOk = !thredGuid;
 				buttonHero.SetActive (false);
-				one = false;
+				hideHeroBtn = false;
 			}
 		}
-		if (two) {
+		if (hidePlayerBtn) {
 			
 			if (buttonPlayer == null) {
 				buttonPlayer = GameObject.Find ("PlayerBtn");
 			} else {
 				buttonPlayer.GetComponent<TestB> ().isOk = !secondGuid;
 				buttonPlayer.SetActive (false);
-				two = false;
+				hidePlayerBtn = false;
 			}
 		}
-		if (three) {
+		if (hideArtifactBtn) {
 			if (ArtifactBtn == null) {
 				ArtifactBtn = GameObject.Find ("ArtifactBtn");
 			} else {
 				ArtifactBtn.SetActive (false);
-				three = false;
+				hideArtifactBtn = false;
 			}
 		}
 		
-		if (four) {
+		if (hideShopBtn) {
 			if (shop == null) {
 				shop = GameObject.Find ("DiamondBtn");
 			} else {
 				shop.SetActive (false);
-				four = false;
+				hideShopBtn = false;
 			}
 		}
 	}
