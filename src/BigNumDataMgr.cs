@@ -247,8 +247,8 @@ public class BigNumDataMgr
             else
             {
                 Log.Debug(key + "  " + compareLevel + "   " + defaultLevel);
-                // The unrounded growth base is kept under key+key so the next delta continues from
-                // it rather than from the level-scaled value.
+                // The growth base, kept to two decimals, is stored under key+key so the next delta
+                // continues from it rather than from the level-scaled value.
                 BigNum baseNum = TmpDataMgr[key+ key];
                 baseNum = BigMathTool.PowFloorPonit(baseNum, expNum, deltaLevel);
                 value = BigMathTool.Flooring(compareLevel * baseNum);

@@ -360,7 +360,7 @@ public class t_PlayerInfo : LocalBase
     private int _f_curMonsterNum;
     private bool _f_isCanBoss;
     /// <summary>
-    /// Bool fields start false so a missing element on load means off.
+    /// A missing element loads as false (XMLInStream.Content), that is, off.
     /// </summary>
     private bool _f_isfirst=false;
     private bool _f_isMusic=false;

@@ -75,8 +75,8 @@ public class NGUI_Effect : NGUI_Base
 	}
 
 	/// <summary>
-	/// Shares the "magic" cache key with the one-shot effects; the id must have a config, since cfg
-	/// is used without a null check.
+	/// Caches its prefab under "magic" in the one-shot effects' EffectDic; the id must have a
+	/// config, since cfg is used without a null check.
 	/// </summary>
 	public void BuyArtifactEffect(uint artifactId)
 	{

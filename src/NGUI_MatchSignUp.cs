@@ -23,7 +23,7 @@ public class NGUI_MatchSignUp : NGUI_Base
 		this.timeTxt.text = string.Empty;
 		this.rewardGrid = base.transform.FindChild("Reward/Grid").GetComponent<UIGrid>();
 		this.StartBtn = base.transform.FindChild("Reward/StartBtn").GetComponent<UIButton>();
-		// The start button is enabled from the current sign-up time here, and is enabled again on
+		// The start button is enabled from the current sign-up time here, and set again from it on
 		// every tick in UpdateTimeTxt.
 		Utils.ButtonEnable(this.StartBtn, BSingleton<PlayerMatch>.Instance.SignUpTime > 0f);
 		UIEventListener.Get(base.transform.FindChild("CloseBtn").gameObject).onClick = delegate(GameObject o)

@@ -185,8 +185,8 @@ public class PlayerArtifact : BSingleton<PlayerArtifact> {
         if (ArtifactList.Count == 0) {
             return diamond;
         }
-		// TotalCost already holds the unlock price. It can exceed float range, so it goes through
-		// BigMathTool's two-decimal string form before parsing.
+		// TotalCost already holds the unlock price. It is turned into a float through BigMathTool's
+		// two-decimal string form.
 		float totalCost = float.Parse(BigMathTool.GetPointValue(artifactData.TotalCost, 2));
 		float log = Mathf.Log10(totalCost);
 		diamond = (int)Mathf.Pow(Const.GetConstf(Const.ArtifactExchange_Multiple), log) + 35;
